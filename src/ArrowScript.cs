@@ -8,7 +8,7 @@ public class ArrowScript : MonoBehaviour {
 	
 	#region LOCALS
 	private float pSpeed = 1;
-	private TrailScript pTrail;
+	private TrailScript2 pTrail;
 	#endregion
 	
 	#region METHODS
@@ -19,7 +19,7 @@ public class ArrowScript : MonoBehaviour {
 		go.transform.parent = transform;
 		go.transform.localPosition = new Vector3(0,0,-0.3f);
 		
-		pTrail = TrailScript.AddTrail( go );
+		pTrail = TrailScript2.AddTrail( go );
 		pTrail.trailDecay = 0.015f;
 	}
 	

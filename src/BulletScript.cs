@@ -7,7 +7,7 @@ public class BulletScript : MonoBehaviour {
 	
 	#region LOCALS
 	private float pSpeed = 5;
-	private TrailScript pTrail;
+	private TrailScript2 pTrail;
 	#endregion
 	
 	#region METHODS
@@ -18,7 +18,7 @@ public class BulletScript : MonoBehaviour {
 		go.transform.parent = transform;
 		go.transform.localPosition = new Vector3(0,0,-0.3f);
 		
-		pTrail = TrailScript.AddTrail( go );
+		pTrail = TrailScript2.AddTrail( go );
 		pTrail.trailDecay = 0.15f;
 		
 		RaycastHit hit;

@@ -52,6 +52,22 @@ public class TrailScript2 : MonoBehaviour
 	TrailSection2[] trailSections;
 
 	bool updated = false;
+
+	/// <summary>
+	/// Adds a trail that follows aObject, drawn between two points markWidth apart on either side
+	/// of it.
+	/// </summary>
+	public static TrailScript2 AddTrail(GameObject aObject)
+	{
+		TrailScript2 tTrail = new GameObject("Trail").AddComponent<TrailScript2>();
+		tTrail.leftPos = new GameObject("TrailLeft");
+		tTrail.leftPos.transform.parent = aObject.transform;
+		tTrail.leftPos.transform.localPosition = new Vector3(-tTrail.markWidth * 0.5f, 0, 0);
+		tTrail.rightPos = new GameObject("TrailRight");
+		tTrail.rightPos.transform.parent = aObject.transform;
+		tTrail.rightPos.transform.localPosition = new Vector3(tTrail.markWidth * 0.5f, 0, 0);
+		return tTrail;
+	}
  
 	void Start()
 	{

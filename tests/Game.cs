@@ -1,0 +1,51 @@
+// Test helper: starts the host in-process as the README's start command does, feeds it input lines
+// and keeps what it prints. The engine's state is static, so tests run one at a time.
+using System;
+using System.IO;
+using Host;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class Game : IDisposable
+{
+	readonly StringWriter pOutput = new StringWriter();
+	readonly TextWriter pConsole = Console.Out;
+
+	/// <summary>Starts the game; aKeepPrefs keeps what an earlier run saved.</summary>
+	public Game(bool aKeepPrefs = false)
+	{
+		if (!aKeepPrefs) File.Delete(PlayerPrefs.FILE);
+		Console.SetOut(pOutput);
+		HostGame.Start();
+	}
+
+	public string Output { get { return pOutput.ToString(); } }
+
+	/// <summary>Runs input lines; returns what they printed.</summary>
+	public string Run(params string[] aLines)
+	{
+		int tStart = pOutput.GetStringBuilder().Length;
+		foreach (string tLine in aLines) HostGame.Run(tLine);
+		return pOutput.ToString().Substring(tStart);
+	}
+
+	public string Screen() { return Run("screen"); }
+
+	/// <summary>From start-up to the menu with its buttons shown.</summary>
+	public void ToMenu() { Run("wait 8"); }
+
+	/// <summary>From the menu into a started game, intro skipped, interface up.</summary>
+	public void ToGame()
+	{
+		Run("wait 8", "click MenuPlayButton", "wait 1.5", "key Space", "wait 3");
+	}
+
+	public void Dispose()
+	{
+		HostGame.End();
+		Console.SetOut(pConsole);
+		Assert.True(Engine.exceptions.Count == 0, string.Join("\n", Engine.exceptions));
+	}
+}
