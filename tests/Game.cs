@@ -39,7 +39,7 @@ public class Game : IDisposable
 	/// <summary>From the menu into a started game, intro skipped, interface up.</summary>
 	public void ToGame()
 	{
-		Run("wait 8", "click MenuPlayButton", "wait 1.5", "key Space", "wait 3");
+		Run("wait 8", "click MenuPlayButton", "wait 1.5", "key Space", "wait 4");
 	}
 
 	public void Dispose()

@@ -22,6 +22,7 @@ namespace UnityEngine
 		public float mass = 1;
 		public RigidbodyConstraints constraints;
 		internal Vector3 pForce;
+		internal bool pGrounded;
 		public void AddForce(Vector3 aForce) { pForce += aForce; }
 	}
 
@@ -48,7 +49,6 @@ namespace UnityEngine
 	public class Collision
 	{
 		public Vector3 relativeVelocity;
-		public GameObject gameObject;
 	}
 
 	public struct RaycastHit
@@ -90,13 +90,18 @@ namespace UnityEngine
 				tT.rotation = Quaternion.Euler(aBody.angularVelocity * (aStep * Mathf.Rad2Deg)) * tT.rotation;
 			if (tBefore.y >= 0 && tAfter.y < 0 && tDelta.y < 0)
 			{
+				// A falling body stops on the ground; one resting there stays without a new collision.
 				tAfter.y = 0;
 				Collision tHit = new Collision { relativeVelocity = aBody.velocity };
-				aBody.velocity = new Vector3(aBody.velocity.x, 0, aBody.velocity.z);
+				bool tLanding = !aBody.pGrounded;
+				aBody.velocity = Vector3.zero;
+				aBody.angularVelocity = Vector3.zero;
+				aBody.pGrounded = true;
 				tT.position = tAfter;
-				aBody.gameObject.SendMessage("OnCollisionEnter", tHit);
+				if (tLanding) aBody.gameObject.SendMessage("OnCollisionEnter", tHit);
 				return;
 			}
+			if (tDelta.y > 0) aBody.pGrounded = false;
 			tT.position = tAfter;
 		}
 
