@@ -42,6 +42,16 @@ public class Game : IDisposable
 		Run("wait 8", "click MenuPlayButton", "wait 1.5", "key Space", "wait 4");
 	}
 
+	/// <summary>Spawns an enemy set at a spawn point, as a wave does, without introductions.</summary>
+	public EnemyBaseScript Spawn(string aSet, string aSpawner = "B")
+	{
+		Scripts.cameraScript.enemyIntroduction.Clear();
+		int tBefore = GameData.enemyList.Count;
+		UnityEngine.GameObject.Find("SpawnPoint" + aSpawner).GetComponent<SpawnerScript>().SpawnSet(aSet);
+		for (int i = 0; i < 300 && GameData.enemyList.Count <= tBefore; i++) HostGame.Frames(1);
+		return GameData.enemyList[tBefore];
+	}
+
 	public void Dispose()
 	{
 		HostGame.End();
