@@ -52,6 +52,12 @@ public class Game : IDisposable
 		return GameData.enemyList[tBefore];
 	}
 
+	/// <summary>Runs frames until the player is idle again, at most aSeconds.</summary>
+	public void UntilPlayerIdle(float aSeconds = 15)
+	{
+		for (int i = 0; i < aSeconds * 60 && Scripts.playerScript.state != PlayerScript.State.IDLE; i++) HostGame.Frames(1);
+	}
+
 	public void Dispose()
 	{
 		HostGame.End();
