@@ -24,6 +24,7 @@ namespace Host
 			Engine.RegisterScene("StartUp", BuildStartUp);
 			Engine.RegisterScene("Loading", BuildLoading);
 			Engine.RegisterScene("Game", BuildGame);
+			BuildPrefabs();
 			Engine.LoadScene("StartUp");
 		}
 
@@ -234,6 +235,14 @@ namespace Host
 		#endregion
 
 		#region Scenes
+		/// <summary>Prefabs that the code loads by path and whose buttons it uses.</summary>
+		static void BuildPrefabs()
+		{
+			GameObject tSelriVo = GO("BrandingSelriVo_Prefab", null);
+			foreach (string tName in new[] { "SelriVoBrandingButton", "SelriVoFacebookButton", "SelriVoTwitterButton" }) Button(tName, tSelriVo, null);
+			Engine.AddPrefab("Shared/2D/BrandingSelriVo_Prefab", tSelriVo);
+		}
+
 		static void BuildStartUp()
 		{
 			GO("StartUp", null).AddComponent<StartUp>();
@@ -404,7 +413,6 @@ namespace Host
 			tScript.screenPanel = tPanel("ScreenPanel");
 			Button("ScreenButton", tScript.screenPanel, tUI);
 			tScript.brandingPanel = tPanel("BrandingPanel");
-			foreach (string tName in new[] { "SelriVoBrandingButton", "SelriVoFacebookButton", "SelriVoTwitterButton" }) Button(tName, tScript.brandingPanel, tUI);
 
 			tScript.scoreDynamicPanel = tPanel("ScoreDynamicPanel");
 			GameObject tScoreParent = GO("ScoreParent", tScript.scoreDynamicPanel);

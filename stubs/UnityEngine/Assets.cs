@@ -17,6 +17,7 @@ namespace UnityEngine
 	{
 		static Dictionary<string, Object> sLoaded = new Dictionary<string, Object>();
 		internal static void Reset() { sLoaded.Clear(); }
+		internal static void Add(string aPath, GameObject aPrefab) { sLoaded[typeof(GameObject).Name + ":" + aPath] = aPrefab; }
 
 		public static Object Load(string aPath) { return Load(aPath, typeof(Material)); }
 		public static T Load<T>(string aPath) where T : Object { return (T)Load(aPath, typeof(T)); }

@@ -86,6 +86,13 @@ namespace UnityEngine
 		/// <summary>Whether the object is a blank placeholder for missing art.</summary>
 		public static bool IsPlaceholder(GameObject aGO) { return aGO.pPlaceholder; }
 
+		/// <summary>Puts a prefab the host built into Resources at aPath, in place of a blank placeholder.</summary>
+		public static void AddPrefab(string aPath, GameObject aPrefab)
+		{
+			MakeAsset(aPrefab);
+			Resources.Add(aPath, aPrefab);
+		}
+
 		public static void SetKey(KeyCode aKey, bool aDown) { Input.Set(aKey, aDown); }
 		public static void SetMouseButton(int aButton, bool aDown) { Input.SetMouse(aButton, aDown); }
 		public static void SetScreen(int aWidth, int aHeight) { Screen.width = aWidth; Screen.height = aHeight; }
