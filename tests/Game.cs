@@ -58,6 +58,17 @@ public class Game : IDisposable
 		for (int i = 0; i < aSeconds * 60 && Scripts.playerScript.state != PlayerScript.State.IDLE; i++) HostGame.Frames(1);
 	}
 
+	/// <summary>Runs frames until aDone holds, at most aRealSeconds of real time (for what runs outside the game, like HTTP).</summary>
+	public void WaitFor(Func<bool> aDone, float aRealSeconds = 15)
+	{
+		DateTime tEnd = DateTime.Now.AddSeconds(aRealSeconds);
+		while (!aDone() && DateTime.Now < tEnd)
+		{
+			HostGame.Frames(1);
+			System.Threading.Thread.Sleep(5);
+		}
+	}
+
 	public void Dispose()
 	{
 		HostGame.End();

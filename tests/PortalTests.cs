@@ -98,15 +98,15 @@ public class PortalTests
 			tGame.Run("send SelriVoHandler WebCall_user_id 42", "send SelriVoHandler WebCall_user_token abc", "send SelriVoHandler WebCall_is_development 0");
 			tGame.Run("click MenuPlayButton", "wait 1.5", "key Space", "wait 1");
 			SelriVoScript.SendAchievement(5);
-			for (int i = 0; i < 300 && Count(tGame.Output, "Error in sending achievement") < 3; i++) tGame.Run("wait 0.05");
+			tGame.WaitFor(() => Count(tGame.Output, "Error in sending achievement") >= 3);
 			Assert.Equal(3, Count(tGame.Output, "Error in sending achievement"));
 
 			tServer = SelriVoServer.Server.Start(tPort);
 			try
 			{
 				Scripts.medalsManager.UpdateMedal(3, 1);
-				for (int i = 0; i < 300 && !tGame.Output.Contains("SelriVo server:"); i++) tGame.Run("wait 0.05");
-				tGame.Run("wait 0.5");
+				tGame.WaitFor(() => tGame.Output.Contains("SelriVo server:"));
+				tGame.WaitFor(() => false, 0.5f);
 				Assert.Contains("SelriVo server: http://api.selrivo.com/lechuck/server/stat/unlock_achievement_3/put/?api_key=YOUR_PRODUCTION_API_KEY&user_token=abc&user_id=42&value=1 -> success true", tGame.Output);
 				Assert.Equal(1, Count(tGame.Output, "unlock_achievement_3"));
 			}
