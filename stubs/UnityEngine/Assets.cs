@@ -65,7 +65,6 @@ namespace UnityEngine
 		public float GetFloat(string aName) { float tV; return pFloats.TryGetValue(aName, out tV) ? tV : 0; }
 		public void SetColor(string aName, Color aValue) { pColors[aName] = aValue; }
 		public void SetTextureOffset(string aName, Vector2 aValue) { pOffsets[aName] = aValue; }
-		public Vector2 GetTextureOffset(string aName) { Vector2 tV; return pOffsets.TryGetValue(aName, out tV) ? tV : new Vector2(0, 0); }
 	}
 
 	public class Mesh : Object
@@ -137,8 +136,8 @@ namespace UnityEngine
 	public static class QualitySettings
 	{
 		public static int antiAliasing;
-		public static int currentLevel { get; private set; }
-		public static void SetQualityLevel(int aLevel) { currentLevel = aLevel; }
+		static int sLevel;
+		public static void SetQualityLevel(int aLevel) { sLevel = aLevel; }
 	}
 
 	public class ParticleSystem : Component
@@ -146,8 +145,8 @@ namespace UnityEngine
 		public float duration = 1;
 		public float emissionRate = 10;
 		public bool enableEmission = true;
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
+		internal bool pPlaying;
+		public void Play() { pPlaying = true; }
 	}
 
 	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }

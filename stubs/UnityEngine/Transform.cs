@@ -74,7 +74,6 @@ namespace UnityEngine
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint(Vector3 aPoint)
 		{
@@ -92,7 +91,6 @@ namespace UnityEngine
 		public Vector3 TransformDirection(Vector3 aDirection) { return rotation * aDirection; }
 
 		public void LookAt(Vector3 aTarget) { rotation = Quaternion.LookRotation(aTarget - position); }
-		public void LookAt(Transform aTarget) { LookAt(aTarget.position); }
 
 		public void Rotate(Vector3 aEulerAngles) { localRotation = localRotation * Quaternion.Euler(aEulerAngles); }
 
