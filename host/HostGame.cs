@@ -3,8 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Reflection;
-using System.Runtime.CompilerServices;
 using AnimationOrTween;
 using UnityEngine;
 
@@ -16,11 +14,10 @@ namespace Host
 		static GameObject sInterface;
 
 		#region Run
-		/// <summary>Starts the game afresh: engine and game state cleared, scenes registered, StartUp loaded.</summary>
+		/// <summary>Starts the game: engine cleared, scenes registered, StartUp loaded.</summary>
 		public static void Start()
 		{
 			Engine.Reset();
-			ResetGameState();
 			Engine.RegisterScene("StartUp", BuildStartUp);
 			Engine.RegisterScene("Loading", BuildLoading);
 			Engine.RegisterScene("Game", BuildGame);
@@ -32,26 +29,6 @@ namespace Host
 		public static void End()
 		{
 			PlayerPrefs.Save();
-		}
-
-		/// <summary>
-		/// The game's own static state starts as a new process would have it: every static field is
-		/// cleared and its type's initializer runs again (called directly, since the runtime runs one
-		/// only once).
-		/// </summary>
-		static unsafe void ResetGameState()
-		{
-			foreach (Type tType in typeof(GameData).Assembly.GetTypes())
-			{
-				if (tType.IsGenericTypeDefinition) continue;
-				RuntimeHelpers.RunClassConstructor(tType.TypeHandle);
-				foreach (FieldInfo tField in tType.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					if (tField.IsLiteral || tField.IsInitOnly) continue;
-					tField.SetValue(null, tField.FieldType.IsValueType ? Activator.CreateInstance(tField.FieldType) : null);
-				}
-				if (tType.TypeInitializer != null) ((delegate*<void>)tType.TypeInitializer.MethodHandle.GetFunctionPointer())();
-			}
 		}
 
 		public static void Frames(int aCount)
@@ -107,6 +84,9 @@ namespace Host
 					break;
 				case "screen":
 					PrintScreen();
+					break;
+				case "resize":
+					Engine.SetScreen(int.Parse(tParts[1]), int.Parse(tParts[2]));
 					break;
 				default:
 					Console.WriteLine("Host: unknown input line: " + aLine);
@@ -235,12 +215,21 @@ namespace Host
 		#endregion
 
 		#region Scenes
-		/// <summary>Prefabs that the code loads by path and whose buttons it uses.</summary>
+		/// <summary>Prefabs that the code loads by path and whose buttons or children it uses.</summary>
 		static void BuildPrefabs()
 		{
 			GameObject tSelriVo = GO("BrandingSelriVo_Prefab", null);
 			foreach (string tName in new[] { "SelriVoBrandingButton", "SelriVoFacebookButton", "SelriVoTwitterButton" }) Button(tName, tSelriVo, null);
 			Engine.AddPrefab("Shared/2D/BrandingSelriVo_Prefab", tSelriVo);
+
+			GameObject tArena = Rendered("Arena_Prefab", 0, 0, 0);
+			GO("ArenaInvisibleWall", tArena);
+			Rendered("ArenaFloor", 0, 0, 0).transform.parent = tArena.transform;
+			Rendered("Crowd", 0, 6, 16).transform.parent = tArena.transform;
+			Rendered("BowlFire", -10, 2, 12).transform.parent = tArena.transform;
+			Rendered("TorchFire", 10, 2, 12).transform.parent = tArena.transform;
+			Rendered("ArenaBloodStream", 0, 0, 12.5f).transform.parent = tArena.transform;
+			Engine.AddPrefab("Level1/Arena_Prefab", tArena);
 		}
 
 		static void BuildStartUp()
@@ -293,7 +282,6 @@ namespace Host
 			At("SpawnPointB", 0, 0, 11).AddComponent<SpawnerScript>();
 			At("SpawnPointC", 15, 0, 10).AddComponent<SpawnerScript>();
 			Rendered("ArenaBloodPlane", 0, -1, 0);
-			Rendered("ArenaBloodStream", 0, 0, 12.5f);
 			Rendered("ArenaBloodCanal", 0, 0, -12.5f);
 			At("CrateSpawn1", -6, 3, 2);
 			At("CrateSpawn2", 6, 3, 2);
@@ -406,9 +394,9 @@ namespace Host
 			tResults.waveLabel = Label("WaveLabel", tResults.waveParent, "");
 
 			tScript.cinematicPanel = tPanel("CinematicPanel");
-			GameObject tTopAnchor = GO("TopAnchor", tScript.cinematicPanel);
-			tScript.specialChallengerText = Label("SpecialChallengerText", tTopAnchor, "");
-			tScript.specialChallengerStrokeText = Label("SpecialChallengerStrokeText", tTopAnchor, "");
+			GO("TopAnchor", tScript.cinematicPanel);
+			tScript.specialChallengerText = Label("SpecialChallengerText", tScript.cinematicPanel, "");
+			tScript.specialChallengerStrokeText = Label("SpecialChallengerStrokeText", tScript.cinematicPanel, "");
 
 			tScript.screenPanel = tPanel("ScreenPanel");
 			Button("ScreenButton", tScript.screenPanel, tUI);

@@ -88,12 +88,12 @@ public class GameData
 		Scripts.medalsManager = new MedalsManager();
 
 		// Only the portal whose name equals Data.branding gets its startup. Miniclip's manager
-		// lives on an object kept across scene loads.
+		// lives on an object kept across scene loads; Norronor's leaderboards and score submit use it too.
 		if (Data.branding == "QuavaBex") QuavaBex.Initialize();
 		
 		if (Data.branding == "SelriVo") SelriVoScript.Initialize();
 		
-		if (Data.branding == "Miniclip")
+		if (Data.branding == "Miniclip" || Data.branding == "Norronor")
 		{
 			GameObject miniclip = new GameObject("MiniclipAPI");
 			GameObject.DontDestroyOnLoad(miniclip);

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Keeps the ten medals' progress in GameData.medalProgression. A medal fed a running figure (the
 /// data file marks it "Highest") keeps its highest value; the others add up. Reaching the goal
-/// completes a medal once.
+/// completes a medal once. Progress is saved whenever it changes.
 /// </summary>
 public class MedalsManager
 {
@@ -15,6 +15,7 @@ public class MedalsManager
 		}
 
 		DicEntry tProgress = GameData.medalProgression["Medal" + aMedal];
+		int tBefore = tProgress.i;
 		if (Data.Shared["Medals"].d["Medal" + aMedal].d["Highest"].b)
 		{
 			if (aValue > tProgress.i)
@@ -31,6 +32,11 @@ public class MedalsManager
 		{
 			MedalComplete(aMedal);
 		}
+
+		if (tProgress.i != tBefore)
+		{
+			UserData.Save();
+		}
 	}
 
 	public bool IsMedalObtained(int aMedal)
@@ -46,7 +52,5 @@ public class MedalsManager
 		if (Data.branding == "QuavaBex") QuavaBex.MedalComplete("Medal" + aMedal);
 
 		if (Data.branding == "SelriVo") SelriVoScript.SendAchievement(aMedal);
-
-		UserData.Save();
 	}
 }

@@ -23,10 +23,11 @@ public class FightTests
 			Assert.Equal(2, GameData.enemyList.Count);
 
 			foreach (EnemyBaseScript tEnemy in GameData.enemyList.ToList()) tEnemy.AttemptHit(false, 3, 2000);
-			string tCleared = tGame.Run("wait 8");
+			string tCleared = tGame.Run("wait 6");
 			Assert.Contains("PickUp called: WaveCleared", tCleared);
 			Assert.Contains("PickUp called: NewWave", tCleared);
 			Assert.Equal(2, WaveManager.wave);
+			Assert.Contains("label: The Archer", tGame.Screen());
 
 			WaveManager.wave = 5;
 			Assert.Contains("repeating last known wave", tGame.Run("send WaveManager StartNextWave"));

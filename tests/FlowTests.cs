@@ -46,11 +46,13 @@ public class FlowTests
 			Assert.Equal(0, Time.timeScale);
 			Assert.True(Data.pause);
 			Assert.Equal(0.3f, Scripts.audioManager.GetSound("Race").volume, 3);
+			Assert.True(Scripts.audioManager.GetSound("LuciusYell").mute);
 			Vector3 tPosition = Scripts.playerScript.transform.position;
 			Assert.Contains("sprite: PauseResumeButton", tGame.Run("key D 1", "screen"));
 			Assert.Equal(tPosition, Scripts.playerScript.transform.position);
 			tGame.Run("click PauseResumeButton");
 			Assert.Equal(1, Time.timeScale);
+			Assert.False(Scripts.audioManager.GetSound("LuciusYell").mute);
 			Assert.False(Data.pause);
 
 			tGame.Run("click PauseButton", "click PauseRetryButton", "wait 1.5");

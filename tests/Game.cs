@@ -2,6 +2,8 @@
 // and keeps what it prints. The engine's state is static, so tests run one at a time.
 using System;
 using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -18,7 +20,28 @@ public class Game : IDisposable
 	{
 		if (!aKeepPrefs) File.Delete(PlayerPrefs.FILE);
 		Console.SetOut(pOutput);
+		ResetGameState();
 		HostGame.Start();
+	}
+
+	/// <summary>
+	/// The game's own static state starts as a new process would have it: every static field is
+	/// cleared and its type's initializer runs again (called directly, since the runtime runs one
+	/// only once).
+	/// </summary>
+	static unsafe void ResetGameState()
+	{
+		foreach (Type tType in typeof(GameData).Assembly.GetTypes())
+		{
+			if (tType.IsGenericTypeDefinition) continue;
+			RuntimeHelpers.RunClassConstructor(tType.TypeHandle);
+			foreach (FieldInfo tField in tType.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (tField.IsLiteral || tField.IsInitOnly) continue;
+				tField.SetValue(null, tField.FieldType.IsValueType ? Activator.CreateInstance(tField.FieldType) : null);
+			}
+			if (tType.TypeInitializer != null) ((delegate*<void>)tType.TypeInitializer.MethodHandle.GetFunctionPointer())();
+		}
 	}
 
 	public string Output { get { return pOutput.ToString(); } }

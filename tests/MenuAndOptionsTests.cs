@@ -13,6 +13,8 @@ public class MenuAndOptionsTests
 			Assert.Contains("sprite: Logo", tEarly);
 			tGame.Run("wait 4");
 			Assert.Equal(new Vector3(0.5f, 0.5f, 0.5f), Scripts.interfaceScript.optionsPanel.transform.localScale);
+			Assert.Contains("SetPanelSize called with size: 0.75", tGame.Run("resize 1920 1080", "wait 0.1"));
+			Assert.Contains("SetPanelSize called with size: 0.35", tGame.Run("resize 800 600", "wait 0.1"));
 
 			Assert.Contains("label: About: an arena fighting game", tGame.Run("click MenuAboutButton", "screen"));
 			Assert.False(Scripts.interfaceScript.menuPanel.activeSelf);

@@ -25,7 +25,7 @@ public class PortalTests
 	}
 
 	[Fact]
-	public void NorronorShowsItsButtonsAndSubmitNeedsAManager()
+	public void NorronorShowsItsButtonsOpensLeaderboardsAndSubmitsTheScore()
 	{
 		using (Game tGame = new Game())
 		{
@@ -39,12 +39,15 @@ public class PortalTests
 			Data.userLoggedIn = true;
 			Assert.Contains("sprite: GoreButton", tGame.Run("wait 0.1", "screen"));
 			Assert.Contains("OpenURL: https://example.com/partner", tGame.Run("click Branding2Button"));
+			Assert.Contains("MiniclipManager: show leaderboard 1 (Highscore)", tGame.Run("click LeaderboardsButton"));
+			tGame.Run("click ScreenButton");
 
 			tGame.Run("click MenuPlayButton", "wait 1.5", "key Space", "wait 1");
+			GameData.player.score = 300;
 			Scripts.playerScript.health = 1;
 			Scripts.playerScript.GotHit(Scripts.playerScript.transform.position + Scripts.playerScript.transform.forward);
 			Assert.Contains("sprite: ResultsSubmitButton", tGame.Run("wait 14", "screen"));
-			Assert.Contains("no miniclip manager", tGame.Run("click ResultsSubmitButton"));
+			Assert.Contains("MiniclipManager: submit score 300 to leaderboard 1 (Highscore)", tGame.Run("click ResultsSubmitButton"));
 		}
 	}
 

@@ -1,11 +1,13 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 public class ProgressTests
 {
 	[Fact]
-	public void KillsScoreStreaksAndLevelUps()
+	public void KillsScoreStreaksLevelUpsAndProgressKeptByTheNextLaunch()
 	{
 		using (Game tGame = new Game())
 		{
@@ -25,12 +27,27 @@ public class ProgressTests
 			Assert.Equal("PlayerCharacterNaked", Scripts.playerScript.armor);
 			Assert.Equal(2, GameData.medalProgression["Medal2"].i);
 			Assert.Equal(2, GameData.medalProgression["Medal7"].i);
+
+			Scripts.playerScript.health = 1;
+			Scripts.playerScript.GotHit(Scripts.playerScript.transform.position + Scripts.playerScript.transform.forward);
+			tGame.Run("wait 14", "click ResultsRetryButton", "wait 1.5", "key Space", "wait 12");
+			foreach (EnemyBaseScript tEnemy in GameData.enemyList.ToList())
+			{
+				tEnemy.AttemptHit(false, 3, 2000);
+				tGame.Run("wait 2");
+			}
+			tGame.Run("wait 3");
+			Assert.Equal(2, WaveManager.wave);
+			Assert.Equal(200, GameData.player.score);
 		}
 		using (Game tGame = new Game(true))
 		{
 			tGame.ToMenu();
+			Assert.Equal(400, Data.highscore);
 			Assert.Equal(2, GameData.playerLevel);
 			Assert.Equal(2, GameData.medalProgression["Medal7"].i);
+			Assert.Equal(4, GameData.medalProgression["Medal2"].i);
+			Assert.Equal(3, GameData.killsProgress);
 		}
 	}
 
@@ -54,6 +71,26 @@ public class ProgressTests
 			Assert.False(tPlane.activeSelf);
 			Assert.Equal(0.02f, RenderSettings.fogDensity);
 			Assert.Equal(0, GameObject.Find("ArenaFloor").renderer.material.GetFloat("_Height"));
+		}
+	}
+
+	[Fact]
+	public void TheArenasCrowdScrollsAndItsFiresBurn()
+	{
+		using (Game tGame = new Game())
+		{
+			tGame.ToGame();
+			Assert.Contains("object: Crowd (0.0, 6.0, 16.0)", tGame.Screen());
+			Assert.Equal("BowlFire(Clone)", GameObject.Find("BowlFire").transform.GetChild(0).name);
+			Assert.Equal("TorchFire(Clone)", GameObject.Find("TorchFire").transform.GetChild(0).name);
+			Material tCrowd = GameObject.Find("Crowd").renderer.material;
+			Dictionary<string, Vector2> tOffsets = (Dictionary<string, Vector2>)typeof(Material).GetField("pOffsets", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tCrowd);
+			for (int i = 0; i < 5; i++)
+			{
+				float tBefore = tOffsets["_MainTex"].y;
+				tGame.Run("wait 0.26");
+				Assert.Equal(tBefore % 1 + 0.25f, tOffsets["_MainTex"].y);
+			}
 		}
 	}
 

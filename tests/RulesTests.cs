@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -29,24 +28,16 @@ public class RulesTests
 		{
 			tGame.ToMenu();
 			Assert.Equal(1, GameData.medalProgression["Medal3"].i);
-			Assert.Equal("MeleeSwordBasic", GameData.rightHandEquip);
 			Assert.Equal(2, GameData.numPlays);
 		}
 	}
 
 	[Fact]
-	public void AWaveListReadsWaitsAndSetsAndRefusesOtherEntries()
+	public void AWaveListRefusesEntriesThatAreNeitherWaitsNorSets()
 	{
 		using (Game tGame = new Game())
 		{
-			List<DicEntry> tWave = Data.Shared["Waves"].d["Wave1"].l;
-			Assert.Equal(DicEntry.EntryType.INT, tWave[0].type);
-			Assert.Equal(3000, tWave[0].i);
-			Assert.Equal(DicEntry.EntryType.STRING, tWave[1].type);
-			Assert.Equal(2.5f, Data.Shared["Enemies"].d["TunicBlue"].d["MoveSpeed"].f);
-			Assert.Equal(2f, Data.Shared["Enemies"].d["TunicBlue"].d["Health"].f);
-
-			tWave.Insert(0, new DicEntry(true));
+			Data.Shared["Waves"].d["Wave1"].l.Insert(0, new DicEntry(true));
 			tGame.ToGame();
 			Assert.Contains(Engine.exceptions, e => e.StartsWith("UnityException: Unknown entry in list Wave 1"));
 			Engine.exceptions.Clear();

@@ -144,7 +144,6 @@ namespace UnityEngine
 			foreach (Transform tChild in aGO.transform.pChildren) Collect(tChild.pGameObject, aList, false);
 		}
 
-		public void SendMessage(string aMethod) { SendMessage(aMethod, null); }
 		public void SendMessage(string aMethod, object aValue)
 		{
 			foreach (Component tC in pComponents.ToArray())
@@ -189,9 +188,7 @@ namespace UnityEngine
 		public Transform transform { get { return pGameObject.transform; } }
 		public string tag { get { return pGameObject.tag; } set { pGameObject.tag = value; } }
 		public T GetComponent<T>() where T : Component { return pGameObject.GetComponent<T>(); }
-		public Component GetComponent(Type aType) { return pGameObject.GetComponent(aType); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return pGameObject.GetComponentsInChildren<T>(); }
-		public void SendMessage(string aMethod, object aValue) { pGameObject.SendMessage(aMethod, aValue); }
 		public Renderer renderer { get { return pGameObject.renderer; } }
 		public Rigidbody rigidbody { get { return pGameObject.rigidbody; } }
 		public Animation animation { get { return pGameObject.animation; } }

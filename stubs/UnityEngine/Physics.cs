@@ -55,7 +55,6 @@ namespace UnityEngine
 	{
 		public Transform transform;
 		public float distance;
-		public Vector3 point;
 	}
 
 	public static class Physics
@@ -125,7 +124,6 @@ namespace UnityEngine
 						tFound = true;
 						aHit.transform = tGO.transform;
 						aHit.distance = tDistance;
-						aHit.point = aOrigin + tDir * tDistance;
 					}
 				}
 			}

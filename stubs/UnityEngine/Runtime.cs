@@ -71,7 +71,7 @@ namespace UnityEngine
 
 	public struct Resolution
 	{
-		public int width, height, refreshRate;
+		public int width, height;
 	}
 
 	public static class Screen
@@ -79,7 +79,7 @@ namespace UnityEngine
 		public static int width { get; internal set; }
 		public static int height { get; internal set; }
 		public static bool fullScreen;
-		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
+		public static Resolution currentResolution { get { return new Resolution { width = width, height = height }; } }
 		internal static void Reset() { width = 1280; height = 720; fullScreen = false; }
 	}
 
@@ -131,7 +131,6 @@ namespace UnityEngine
 			File.WriteAllLines(FILE, tLines);
 		}
 
-		public static bool HasKey(string aKey) { return sValues.ContainsKey(aKey); }
 		public static void SetString(string aKey, string aValue) { sValues[aKey] = aValue ?? string.Empty; }
 		public static void SetInt(string aKey, int aValue) { sValues[aKey] = aValue; }
 		public static string GetString(string aKey, string aDefault)
