@@ -144,6 +144,7 @@ public class CrateManager : MonoBehaviour
 					// the write-back above. Stopping after one break means a single call destroys
 					// at most one crate.
 					crates.Remove(tCrate);
+					Destroy(tCrate.crate.renderer.sharedMaterial);
 					Destroy(tCrate.crate);
 					break;
 				}

@@ -37,7 +37,7 @@ public class EnemyArcherScript : EnemyBaseScript
 		// crossfade into the next clip.
 		pConstAttackBowPullDuration = pAnimChar.animation["AttackBowPull"].length - 0.1f;
 		pConstAttackBowReleaseDuration = pAnimChar.animation["AttackBowRelease"].length - 0.1f;
-		pConstTauntDuration = pAnimChar.animation["Taunt1"].length - 0.1f;
+		pConstTauntDuration = pAnimChar.animation["Taunt2"].length - 0.1f;
 
 		pRightHandEquip.SetActive(false);
 	}	
@@ -86,8 +86,6 @@ public class EnemyArcherScript : EnemyBaseScript
 						pStateTime += Time.deltaTime * attackSpeed;
 						if(pStateTime > pConstAttackBowPullDuration)
 						{
-							// pStateTime is not reset when FIRING moves to TAUNT, so the taunt
-							// timer starts from the release time already counted.
 							pStateTime = 0;
 							pAnimChar.animation.CrossFade("AttackBowRelease",0.1f);
 							pRightHandEquip.SetActive(false);
@@ -139,6 +137,7 @@ public class EnemyArcherScript : EnemyBaseScript
 						pStateTime += Time.deltaTime * attackSpeed;
 						if(pStateTime > pConstAttackBowReleaseDuration)
 						{
+							pStateTime = 0;
 							if(UnityEngine.Random.value > 0.5f)
 							{
 								pAnimChar.animation.CrossFade(pIdleAnim,0.1f);
@@ -236,6 +235,7 @@ public class EnemyArcherScript : EnemyBaseScript
 		Scripts.audioManager.PlaySFX("Effects/AttackBowPull");
 		// Shows the right-hand item while drawing; it is hidden again on release.
 		pRightHandEquip.SetActive(true);
+		pStateTime = 0;
 		pArcherState = ArcherState.AIMING;
 		return true;
 	}  

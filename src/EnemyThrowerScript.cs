@@ -142,6 +142,7 @@ public class EnemyThrowerScript : EnemyBaseScript
 						
 						if(pStateTime > pConstAttackJavelinDuration)
 						{
+							pStateTime = 0f;
 							pAnimChar.animation.CrossFade("Taunt2", 0.1f);
 							pThrowerState = ThrowerState.TAUNT;
 						}
@@ -230,6 +231,7 @@ public class EnemyThrowerScript : EnemyBaseScript
 		pAnimChar.animation.CrossFade("AttackBowPull", 0.1f);
 
 		pRightHandEquip.SetActive(true);
+		pStateTime = 0f;
 		pThrowerState = ThrowerState.AIMING;
 
 		return true;

@@ -339,7 +339,7 @@ public class InterfaceScript : MonoBehaviour {
 			
 		case "HomeButton":
 			if(Data.scene=="Level") {
-				OnButton("QuitButton");
+				OnButton("PauseQuitButton");
 			}
 			break;
 			

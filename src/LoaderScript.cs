@@ -63,9 +63,8 @@ public class LoaderScript : MonoBehaviour
 	private void Start ()
 	{
         loaderPanel.SetActive(true);
-        // The saved language preference, or "English (US)" if none is saved, replaces the branding
-        // language chosen in Awake.
-        GameObject.Find("Localization").GetComponent<Localization>().currentLanguage = PlayerPrefs.GetString("Language", "English (US)");
+        // The saved language preference, if any, replaces the branding language chosen in Awake.
+        GameObject.Find("Localization").GetComponent<Localization>().currentLanguage = PlayerPrefs.GetString("Language", localization.currentLanguage);
 
         scriptStartedTime = Time.realtimeSinceStartup;
 	}

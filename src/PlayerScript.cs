@@ -605,8 +605,7 @@ public class PlayerScript : MonoBehaviour
 				SetAllEnemiesOverride();
 				pIntoEquipWeaponMode = false;
 				break;
-			}
-			if (pIntoEquipShieldMode) {
+			} else if (pIntoEquipShieldMode) {
 				EquipShield(pShieldToEquip);
 				SetAllEnemiesOverride();
 				pIntoEquipShieldMode = false;
@@ -1306,7 +1305,7 @@ public class PlayerScript : MonoBehaviour
 			Scripts.audioManager.PlaySFX("Effects/ShotGun");
 			pSwordHitAmount--;
 			if (pSwordHitAmount <= 0) {
-				EquipSword(pDefaultSword);
+				InToEquipWeaponMode(pDefaultSword);
 				pSwordDestroyPS = Loader.LoadGameObject("Shared", "Effects/Weapons/" + Data.Shared["PlayerWeapon"].d[GameData.rightHandEquip].d["DestroyEffect"].s);
 				pSwordDestroyPS.transform.parent = pAnimChar.transform;
 				pSwordDestroyPS.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
@@ -1730,7 +1729,7 @@ public class PlayerScript : MonoBehaviour
 		float tHitRadius = Data.Shared["PlayerWeapon"].d[GameData.rightHandEquip].d["HitRadius"].f;
 		float tDamage = Data.Shared["PlayerWeapon"].d[GameData.rightHandEquip].d["Damage"].f;
 
-		tHitRadius += aRadiusMultiplier * 0.1f;
+		tHitRadius *= aRadiusMultiplier;
 		tDamage *= aDamageMultiplier;
 			
 		bool tGotOne = false;

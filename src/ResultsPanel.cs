@@ -71,7 +71,7 @@ public class ResultsPanel : MonoBehaviour
         Scripts.audioManager.PlaySFX("Effects/SkullPileRiseStart");
         yield return new WaitForSeconds(0.25f);
         Scripts.audioManager.PlaySFX("Effects/SkullPileRiseLoop", -1f);
-        for (int i = 0; i <= GameData.player.kills; i++)
+        for (int i = 0; i < GameData.player.kills; )
         {
             i++;
             killsLabel.text = i.ToString();

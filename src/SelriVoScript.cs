@@ -87,9 +87,9 @@ public class SelriVoScript : MonoBehaviour {
 		string url;
 		
 		if(this.pIsDevelopment){
-			url = "http://api.selrivo.com/lechuck/server/stat/unlock_achievement_"+anAchievementNum+"/put/?api_key="+enAPIKEY_Development+"&user_token="+this.pUser_token+"&user_id="+this.pUser_id+"&value=1";
+			url = Data.Shared["Settings"].d["SelriVoServer"].s+"/lechuck/server/stat/unlock_achievement_"+anAchievementNum+"/put/?api_key="+Uri.EscapeDataString(enAPIKEY_Development)+"&user_token="+Uri.EscapeDataString(this.pUser_token)+"&user_id="+Uri.EscapeDataString(this.pUser_id)+"&value=1";
 		}else{
-			url = "http://api.selrivo.com/lechuck/server/stat/unlock_achievement_"+anAchievementNum+"/put/?api_key="+enAPIKEY_Production+"&user_token="+this.pUser_token+"&user_id="+this.pUser_id+"&value=1";
+			url = Data.Shared["Settings"].d["SelriVoServer"].s+"/lechuck/server/stat/unlock_achievement_"+anAchievementNum+"/put/?api_key="+Uri.EscapeDataString(enAPIKEY_Production)+"&user_token="+Uri.EscapeDataString(this.pUser_token)+"&user_id="+Uri.EscapeDataString(this.pUser_id)+"&value=1";
 		}
 		// A new request for the same achievement replaces any still in flight; the old one is no
 		// longer polled.

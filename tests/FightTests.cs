@@ -129,4 +129,38 @@ public class FightTests
 			Assert.Equal(0, Scripts.cameraScript.currentTrexAmount);
 		}
 	}
+
+	[Fact]
+	public void TheThrowerAimsThrowsAndTauntsInFullAlsoAfterAHit()
+	{
+		using (Game tGame = new Game())
+		{
+			tGame.ToGame();
+			Scripts.playerScript.godMode = true;
+			EnemyBaseScript tThrower = tGame.Spawn("Throwers");
+			tThrower.transform.position = Scripts.playerScript.transform.position + Vector3.right * 5;
+			int tJavelins = Javelins();
+			Frames(() => Javelins() > tJavelins);
+			Assert.True(Frames(() => tThrower.pState == EnemyBaseScript.State.IDLE) > 60, "the taunt lasts its clip");
+
+			Frames(() => tThrower.pState == EnemyBaseScript.State.SPECIFIC);
+			tJavelins = Javelins();
+			Host.HostGame.Frames(54);
+			tThrower.AttemptHit(false, 0, 0.1f);
+			Frames(() => tThrower.pState == EnemyBaseScript.State.HIT);
+			Frames(() => tThrower.pState == EnemyBaseScript.State.SPECIFIC);
+			Assert.Equal(tJavelins, Javelins());
+			Assert.True(Frames(() => Javelins() > tJavelins) > 60, "a new throw aims in full");
+		}
+	}
+
+	static int Javelins() { return Engine.Objects().Count(o => o.name == "RangedJavelinHeavyFly(Clone)"); }
+
+	/// <summary>Runs frames until aDone holds (at most 10 s); returns how many it took.</summary>
+	static int Frames(System.Func<bool> aDone)
+	{
+		int tFrames = 0;
+		for (; tFrames < 600 && !aDone(); tFrames++) Host.HostGame.Frames(1);
+		return tFrames;
+	}
 }

@@ -60,13 +60,20 @@ public class PortalTests
 			Host.HostGame.Frames(1);
 			Assert.Equal("English (US) BrinoVel", GameObject.Find("Localization").GetComponent<Localization>().currentLanguage);
 			Assert.Contains("OpenURL: https://example.com/more-games", tGame.Run("wait 0.2", "click BrandingButton"));
-			Assert.Equal("English (US)", GameObject.Find("Localization").GetComponent<Localization>().currentLanguage);
+			Assert.Equal("English (US) BrinoVel", GameObject.Find("Localization").GetComponent<Localization>().currentLanguage);
+			PlayerPrefs.SetString("Language", "English (US)");
 			tGame.Run("wait 8");
 			Data.clickLinks = false;
 			Assert.DoesNotContain("OpenURL: ", tGame.Run("click BrandingButton"));
 			Assert.DoesNotContain("window.top", tGame.Run("click Branding2Button"));
 			Data.branding = "Xform";
 			Assert.Contains("ExternalEval: window.top.location.href = 'https://example.com/partner';", tGame.Run("click Branding2Button"));
+		}
+		using (Game tGame = new Game(true))
+		{
+			Data.branding = "QuavaBex";
+			Host.HostGame.Frames(2);
+			Assert.Equal("English (US)", GameObject.Find("Localization").GetComponent<Localization>().currentLanguage);
 		}
 	}
 
@@ -89,16 +96,16 @@ public class PortalTests
 		TcpListener tServer = SelriVoServer.Server.Start(0);
 		int tPort = ((System.Net.IPEndPoint)tServer.LocalEndpoint).Port;
 		tServer.Stop();
-		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + tPort);
 		using (Game tGame = new Game())
 		{
 			Data.branding = "SelriVo";
+			Data.Shared["Settings"].d["SelriVoServer"].s = "http://127.0.0.1:" + tPort;
 			string tMenu = tGame.Run("wait 8", "screen");
 			Assert.Contains("ExternalCall: SendUnityStartInfo()", tMenu);
 			Assert.Contains("sprite: SelriVoTwitterButton", tMenu);
 			Assert.Contains("ExternalEval: window.open(\"https://example.com/twitter\", \"_blank\")", tGame.Run("click SelriVoTwitterButton"));
 
-			tGame.Run("send SelriVoHandler WebCall_user_id 42", "send SelriVoHandler WebCall_user_token abc", "send SelriVoHandler WebCall_is_development 0");
+			tGame.Run("send SelriVoHandler WebCall_user_id 42", "send SelriVoHandler WebCall_user_token a+b/c=", "send SelriVoHandler WebCall_is_development 0");
 			tGame.Run("click MenuPlayButton", "wait 1.5", "key Space", "wait 1");
 			SelriVoScript.SendAchievement(5);
 			tGame.WaitFor(() => Count(tGame.Output, "Error in sending achievement") >= 3);
@@ -110,7 +117,7 @@ public class PortalTests
 				Scripts.medalsManager.UpdateMedal(3, 1);
 				tGame.WaitFor(() => tGame.Output.Contains("SelriVo server:"));
 				tGame.WaitFor(() => false, 0.5f);
-				Assert.Contains("SelriVo server: http://api.selrivo.com/lechuck/server/stat/unlock_achievement_3/put/?api_key=YOUR_PRODUCTION_API_KEY&user_token=abc&user_id=42&value=1 -> success true", tGame.Output);
+				Assert.Contains("SelriVo server: /lechuck/server/stat/unlock_achievement_3/put/?api_key=YOUR_PRODUCTION_API_KEY&user_token=a%2Bb%2Fc%3D&user_id=42&value=1 -> success true", tGame.Output);
 				Assert.Equal(1, Count(tGame.Output, "unlock_achievement_3"));
 			}
 			finally { tServer.Stop(); }

@@ -1,5 +1,5 @@
-// Stand-in for the SelriVo portal's achievement server: a small HTTP proxy-style server on
-// 127.0.0.1 that the game reaches through the http_proxy setting. It answers an achievement unlock
+// Stand-in for the SelriVo portal's achievement server: a small HTTP server on 127.0.0.1 that the
+// game reaches through its SelriVoServer setting. It answers an achievement unlock
 // with {"status":{"success":true}} when the request carries an api_key, a user_id and a
 // user_token, and with success false otherwise. One line is printed for each request.
 using System;
