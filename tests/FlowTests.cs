@@ -59,7 +59,9 @@ public class FlowTests
 			Assert.Equal("Level", Data.scene);
 			Assert.Equal(LevelScript.pFlowState.INTRO, Scripts.levelScript.flow);
 
-			tGame.Run("key Space", "wait 1", "click PauseButton", "click PauseQuitButton", "wait 1.5");
+			tGame.Run("key Space", "wait 1", "send Interface OnButton HomeButton", "wait 1.5");
+			Assert.Equal("Menu", Data.scene);
+			tGame.Run("click MenuPlayButton", "wait 1.5", "key Space", "wait 1", "click PauseButton", "click PauseQuitButton", "wait 1.5");
 			Assert.Equal("Menu", Data.scene);
 			Assert.True(Scripts.interfaceScript.menuPanel.activeSelf);
 		}

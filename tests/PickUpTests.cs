@@ -56,6 +56,16 @@ public class PickUpTests
 			Assert.Equal(PlayerScript.State.HEALTHMODE, tPlayer.state);
 			Assert.Equal(3, tPlayer.health);
 			tGame.UntilPlayerIdle();
+			tGame.Run("key Z");
+			int tSwing = 0;
+			for (; tPlayer.state == PlayerScript.State.ATTACK; tSwing++) Host.HostGame.Frames(1);
+			tGame.UntilPlayerIdle();
+			tGame.Run("key Z");
+			Host.HostGame.Frames(tSwing - 1);
+			tPlayer.InToHealthMode();
+			Host.HostGame.Frames(1);
+			Assert.Equal(PlayerScript.State.HEALTHMODE, tPlayer.state);
+			tGame.UntilPlayerIdle();
 			Collect(tGame, "Magic", "Rage");
 			tGame.Run("wait 1.2");
 			Assert.True(tPlayer.InRageMode());
@@ -92,6 +102,19 @@ public class PickUpTests
 			Assert.Contains(Engine.Objects(), o => o.GetComponent<BulletScript>() != null);
 			tGame.Run("wait 0.5");
 			Assert.True(tEnemy.health < tEnemy.maxHealth);
+			tPlayer.godMode = true;
+			EnemyBaseScript tAhead = tGame.Spawn("Soldiers", "A");
+			tAhead.transform.position = tPlayer.transform.position + tPlayer.transform.forward * 6;
+			for (int i = 1; i < 6; i++)
+			{
+				tGame.UntilPlayerIdle();
+				tGame.Run("key Z");
+			}
+			tGame.UntilPlayerIdle();
+			tGame.Run("wait 0.1");
+			Assert.NotNull(GameObject.Find("ShotgunDestroy(Clone)"));
+			Assert.Equal(EnemyBaseScript.State.OVERRIDE, tAhead.pState);
+			Assert.Equal("MeleeSwordBasic", GameData.rightHandEquip);
 		}
 	}
 
