@@ -92,9 +92,9 @@ public class EnemyBaseScript : MonoBehaviour
 
 	private float pIntroTime;
 
-	public EnemyBaseScript.State pState = EnemyBaseScript.State.IDLE;
+	public State pState = State.IDLE;
 
-	public EnemyBaseScript.State oldState = EnemyBaseScript.State.IDLE;
+	public State oldState = State.IDLE;
 
 	private float pConstTauntTime;
 
@@ -163,7 +163,7 @@ public class EnemyBaseScript : MonoBehaviour
 		return false;
 	}
 
-	protected virtual string AtemptHitSpecific()
+	protected virtual string AttemptHitSpecific()
 	{
 		return "NoSpecific";
 	}
@@ -190,15 +190,15 @@ public class EnemyBaseScript : MonoBehaviour
 		materialName = pProps["Material"].s;
 		pWaitTime = pProps["Wait"].f;
 		moveToObject = GameData.player.playerScript.gameObject;
-		base.gameObject.layer = GameData.enemyLayer;
-		SphereCollider sphereCollider = base.gameObject.AddComponent<SphereCollider>();
-		sphereCollider.radius = pProps["CollisionRadius"].f;
-		sphereCollider.center = new Vector3(0f, 1f, 0f);
-		Rigidbody rigidbody = base.gameObject.AddComponent<Rigidbody>();
+		gameObject.layer = GameData.enemyLayer;
+		SphereCollider tSphereCollider = gameObject.AddComponent<SphereCollider>();
+		tSphereCollider.radius = pProps["CollisionRadius"].f;
+		tSphereCollider.center = new Vector3(0f, 1f, 0f);
+		Rigidbody tRigidbody = gameObject.AddComponent<Rigidbody>();
 		// Y is frozen so the enemy stays on the ground plane, and rotation is frozen so steering
 		// is done by script.
-		rigidbody.constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotation;
-		pAnimChar = base.gameObject;
+		tRigidbody.constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotation;
+		pAnimChar = gameObject;
 		pAnimChar.animation.wrapMode = WrapMode.Loop;
 		pAnimChar.transform.localScale = new Vector3(pProps["Size"].f, pProps["Size"].f, pProps["Size"].f);
 		// The material is instantiated so that each enemy's hit and blood shader values do not
@@ -207,40 +207,38 @@ public class EnemyBaseScript : MonoBehaviour
 		pAnimChar.transform.Find(pModel).renderer.sharedMaterial = pCharMaterial;
 		pConstTauntTime = pAnimChar.animation["Taunt1"].length + 0.3f;
 		pConstHitDuration = pAnimChar.animation["HitBackwards"].length - 0.1f;
-		Transform transform = pAnimChar.transform.Find(pModel + "Root/" + pModel + "_BIP/" + pModel + "_BIP Pelvis/" + pModel + "_BIP Spine/" + pModel + "_BIP Spine1/" + pModel + "_BIP Neck");
+		Transform tNeck = pAnimChar.transform.Find(pModel + "Root/" + pModel + "_BIP/" + pModel + "_BIP Pelvis/" + pModel + "_BIP Spine/" + pModel + "_BIP Spine1/" + pModel + "_BIP Neck");
 		if (pProps["RightHandEquip"].s != "None")
 		{
 			pRightHandEquip = Loader.LoadGameObject("Shared", "Weapons/" + pProps["RightHandEquip"].s);
-			Transform transform2 = transform.Find(pModel + "_BIP R Clavicle/" + pModel + "_BIP R UpperArm/" + pModel + "_BIP R Forearm/" + pModel + "_BIP R Hand");
-			Quaternion localRotation = pRightHandEquip.transform.localRotation;
-			pRightHandEquip.transform.parent = transform2;
-			pRightHandEquip.transform.localPosition = new Vector3(0f, 0f, 0f);
-			pRightHandEquip.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+			Transform tRightHand = tNeck.Find(pModel + "_BIP R Clavicle/" + pModel + "_BIP R UpperArm/" + pModel + "_BIP R Forearm/" + pModel + "_BIP R Hand");
+			pRightHandEquip.transform.parent = tRightHand;
+			pRightHandEquip.transform.localPosition = Vector3.zero;
+			pRightHandEquip.transform.localRotation = Quaternion.identity;
 		}
 		if (pProps["LeftHandEquip"].s != "None")
 		{
 			pLeftHandEquip = Loader.LoadGameObject("Shared", "Weapons/" + pProps["LeftHandEquip"].s);
-			Transform transform3 = transform.Find(pModel + "_BIP L Clavicle/" + pModel + "_BIP L UpperArm/" + pModel + "_BIP L Forearm/" + pModel + "_BIP L Hand");
-			Quaternion localRotation2 = pLeftHandEquip.transform.localRotation;
-			pLeftHandEquip.transform.parent = transform3;
-			pLeftHandEquip.transform.localPosition = new Vector3(0f, 0f, 0f);
-			pLeftHandEquip.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+			Transform tLeftHand = tNeck.Find(pModel + "_BIP L Clavicle/" + pModel + "_BIP L UpperArm/" + pModel + "_BIP L Forearm/" + pModel + "_BIP L Hand");
+			pLeftHandEquip.transform.parent = tLeftHand;
+			pLeftHandEquip.transform.localPosition = Vector3.zero;
+			pLeftHandEquip.transform.localRotation = Quaternion.identity;
 		}
-		GameObject gameObject = Loader.LoadGameObject("Shared", "Effects/DirtDust");
-		gameObject.transform.parent = pAnimChar.transform;
-		gameObject.transform.localPosition = new Vector3(0f, 0.2f, 0f);
-		gameObject.transform.localRotation = Quaternion.identity;
-		pRunDustPS = gameObject.GetComponent<ParticleSystem>();
+		GameObject tDirtDust = Loader.LoadGameObject("Shared", "Effects/DirtDust");
+		tDirtDust.transform.parent = pAnimChar.transform;
+		tDirtDust.transform.localPosition = new Vector3(0f, 0.2f, 0f);
+		tDirtDust.transform.localRotation = Quaternion.identity;
+		pRunDustPS = tDirtDust.GetComponent<ParticleSystem>();
 		pRunDustPS.emissionRate = 0f;
 		pRunDustPS.Play();
-		GameObject gameObject2 = Loader.LoadGameObject("Shared", "Misc/ShadowBlob_Prefab");
-		gameObject2.transform.parent = base.transform;
-		gameObject2.transform.localPosition = new Vector3(0f, 0.02f, 0f);
-		gameObject2.transform.localRotation = Quaternion.Euler(-90f, 0f, 0f);
-		gameObject2.transform.localScale = Vector3.one * 0.7f;
+		GameObject tShadow = Loader.LoadGameObject("Shared", "Misc/ShadowBlob_Prefab");
+		tShadow.transform.parent = transform;
+		tShadow.transform.localPosition = new Vector3(0f, 0.02f, 0f);
+		tShadow.transform.localRotation = Quaternion.Euler(-90f, 0f, 0f);
+		tShadow.transform.localScale = Vector3.one * 0.7f;
 		if (pModel == "Trex")
 		{
-			gameObject2.transform.localScale = new Vector3(2f, 2f, 2f);
+			tShadow.transform.localScale = new Vector3(2f, 2f, 2f);
 		}
 		GameData.enemyList.Add(this);
 		InitSpecific();
@@ -248,7 +246,7 @@ public class EnemyBaseScript : MonoBehaviour
 		pConstAttackDuration = pAnimChar.animation["Attack1"].length + 0.15f;
 		pAnimChar.animation.Play(pRunAnim);
 		pWalkBlood = Loader.LoadGameObject("Shared", "Effects/WalkBlood");
-		pWalkBlood.transform.parent = base.transform;
+		pWalkBlood.transform.parent = transform;
 		pWalkBlood.transform.position = new Vector3(0f, 0.1f, 0f);
 		pCharMaterial.SetColor("HitColor", Color.white);
 		if (Data.noGore)
@@ -307,40 +305,40 @@ public class EnemyBaseScript : MonoBehaviour
 		}
 		switch (pState)
 		{
-		case EnemyBaseScript.State.INTRO:
+		case State.INTRO:
 			pIntroTime += Time.deltaTime * 0.3f;
 			if (pIntroTime > 0.5f)
 			{
 				pIntroTime = 0f;
 				pAnimChar.animation.CrossFade("IdleGreet", 0.1f);
-				string s2 = Data.Shared["Enemies"].d[pType].d["GreetSound"].s;
-				if (s2 != "None")
+				string tGreetSound = Data.Shared["Enemies"].d[pType].d["GreetSound"].s;
+				if (tGreetSound != "None")
 				{
-					Scripts.audioManager.PlaySFX(s2);
+					Scripts.audioManager.PlaySFX(tGreetSound);
 				}
-				pState = EnemyBaseScript.State.GREET;
+				pState = State.GREET;
 			}
 			else
 			{
 				// pIntroTime grows at 0.3 per second and the lerp uses twice that value, so the
 				// walk reaches introToPosition exactly when the greet threshold of 0.5 is crossed,
 				// after about 1.67 s.
-				base.transform.position = Vector3.Lerp(introFromPosition, introToPosition, pIntroTime + pIntroTime);
-				base.transform.LookAt(new Vector3(introToPosition.x, base.transform.position.y, introToPosition.z));
+				transform.position = Vector3.Lerp(introFromPosition, introToPosition, pIntroTime + pIntroTime);
+				transform.LookAt(new Vector3(introToPosition.x, transform.position.y, introToPosition.z));
 				// LookAt faces the target. The model's forward axis points backwards, so it is
 				// turned by 180 degrees.
-				base.transform.Rotate(new Vector3(0f, 180f, 0f));
+				transform.Rotate(new Vector3(0f, 180f, 0f));
 			}
 			break;
-		case EnemyBaseScript.State.GREET:
+		case State.GREET:
 			pIntroTime += Time.deltaTime;
 			if (pIntroTime > pConstTauntTime)
 			{
 				pAnimChar.animation.CrossFade(pIdleAnim, 0.1f);
-				pState = EnemyBaseScript.State.IDLE;
+				pState = State.IDLE;
 			}
 			break;
-		case EnemyBaseScript.State.IDLE:
+		case State.IDLE:
 			// Every state handles a pending hit the same way. At zero health a rage kill burns
 			// before dying, while any other kill dies at once. Otherwise the two knockback clips
 			// alternate.
@@ -354,13 +352,13 @@ public class EnemyBaseScript : MonoBehaviour
 					if (pDeathByRage)
 					{
 						BurnByFire();
-						pState = EnemyBaseScript.State.ONFIRE;
+						pState = State.ONFIRE;
 						// Breaking here skips the DEAD assignment. ONFIRE calls Die itself after
 						// pOnFireTime runs out.
 						break;
 					}
 					Die();
-					pState = EnemyBaseScript.State.DEAD;
+					pState = State.DEAD;
 				}
 				else
 				{
@@ -373,7 +371,7 @@ public class EnemyBaseScript : MonoBehaviour
 					{
 						pAnimChar.animation.Play("HitBackwardsCombo1");
 					}
-					pState = EnemyBaseScript.State.HIT;
+					pState = State.HIT;
 				}
 			}
 			else if (pAttack && !OverrideDontAttack())
@@ -389,20 +387,20 @@ public class EnemyBaseScript : MonoBehaviour
 						pAnimChar.animation.CrossFade("Attack1Hold", 0.1f);
 						pPreAttackTime = 0f;
 					}
-					pState = EnemyBaseScript.State.PREATTACK;
+					pState = State.PREATTACK;
 				}
 				else
 				{
-					pState = EnemyBaseScript.State.SPECIFIC;
+					pState = State.SPECIFIC;
 				}
 			}
-			else if (base.rigidbody.velocity.sqrMagnitude > 0.5f)
+			else if (rigidbody.velocity.sqrMagnitude > 0.5f)
 			{
 				pAnimChar.animation.CrossFade(pRunAnim, 0.2f);
-				pState = EnemyBaseScript.State.RUN;
+				pState = State.RUN;
 			}
 			break;
-		case EnemyBaseScript.State.RUN:
+		case State.RUN:
 			if (pGotHit)
 			{
 				pGotHit = false;
@@ -413,11 +411,11 @@ public class EnemyBaseScript : MonoBehaviour
 					if (pDeathByRage)
 					{
 						BurnByFire();
-						pState = EnemyBaseScript.State.ONFIRE;
+						pState = State.ONFIRE;
 						break;
 					}
 					Die();
-					pState = EnemyBaseScript.State.DEAD;
+					pState = State.DEAD;
 				}
 				else
 				{
@@ -430,7 +428,7 @@ public class EnemyBaseScript : MonoBehaviour
 					{
 						pAnimChar.animation.Play("HitBackwardsCombo1");
 					}
-					pState = EnemyBaseScript.State.HIT;
+					pState = State.HIT;
 				}
 			}
 			else if (pAttack && !OverrideDontAttack())
@@ -443,11 +441,11 @@ public class EnemyBaseScript : MonoBehaviour
 						pAnimChar.animation.CrossFade("Attack1Hold", 0.1f);
 						pPreAttackTime = 0f;
 					}
-					pState = EnemyBaseScript.State.PREATTACK;
+					pState = State.PREATTACK;
 				}
 				else
 				{
-					pState = EnemyBaseScript.State.SPECIFIC;
+					pState = State.SPECIFIC;
 				}
 			}
 			else
@@ -469,20 +467,20 @@ public class EnemyBaseScript : MonoBehaviour
 						pStepRight = true;
 					}
 				}
-				if (base.rigidbody.velocity.sqrMagnitude <= 0.5f)
+				if (rigidbody.velocity.sqrMagnitude <= 0.5f)
 				{
 					pRunDustPS.emissionRate = 0f;
 					pAnimChar.animation.CrossFade(pIdleAnim, 0.2f);
-					pState = EnemyBaseScript.State.IDLE;
+					pState = State.IDLE;
 				}
 				else
 				{
 					// Dust emission follows squared speed, so faster running kicks up more dust.
-					pRunDustPS.emissionRate = base.rigidbody.velocity.sqrMagnitude;
+					pRunDustPS.emissionRate = rigidbody.velocity.sqrMagnitude;
 				}
 			}
 			break;
-		case EnemyBaseScript.State.PREATTACK:
+		case State.PREATTACK:
 			if (pGotHit)
 			{
 				pGotHit = false;
@@ -493,12 +491,12 @@ public class EnemyBaseScript : MonoBehaviour
 					if (pDeathByRage)
 					{
 						BurnByFire();
-						pState = EnemyBaseScript.State.ONFIRE;
+						pState = State.ONFIRE;
 					}
 					else
 					{
 						Die();
-						pState = EnemyBaseScript.State.DEAD;
+						pState = State.DEAD;
 					}
 				}
 				else
@@ -512,7 +510,7 @@ public class EnemyBaseScript : MonoBehaviour
 					{
 						pAnimChar.animation.Play("HitBackwardsCombo1");
 					}
-					pState = EnemyBaseScript.State.HIT;
+					pState = State.HIT;
 				}
 			}
 			else
@@ -529,11 +527,11 @@ public class EnemyBaseScript : MonoBehaviour
 					// play.
 					pAttackTime = pConstAttackDuration;
 					pAnimChar.animation.Play(pAttackAnim);
-					pState = EnemyBaseScript.State.ATTACK;
+					pState = State.ATTACK;
 				}
 			}
 			break;
-		case EnemyBaseScript.State.ATTACK:
+		case State.ATTACK:
 			if (pGotHit)
 			{
 				pGotHit = false;
@@ -544,12 +542,12 @@ public class EnemyBaseScript : MonoBehaviour
 					if (pDeathByRage)
 					{
 						BurnByFire();
-						pState = EnemyBaseScript.State.ONFIRE;
+						pState = State.ONFIRE;
 					}
 					else
 					{
 						Die();
-						pState = EnemyBaseScript.State.DEAD;
+						pState = State.DEAD;
 					}
 				}
 				else
@@ -563,12 +561,12 @@ public class EnemyBaseScript : MonoBehaviour
 					{
 						pAnimChar.animation.Play("HitBackwardsCombo1");
 					}
-					pState = EnemyBaseScript.State.HIT;
+					pState = State.HIT;
 				}
 			}
 			else
 			{
-				float num = pAttackTime;
+				float tPreviousAttackTime = pAttackTime;
 				if (pInAttackFailing)
 				{
 					pAttackActionTimer = 0f;
@@ -584,7 +582,7 @@ public class EnemyBaseScript : MonoBehaviour
 				// Fires only on the frame the attack timer crosses 0.7, so one swing checks the
 				// player at most once. If the strike lands on a block, the swing turns into the
 				// fail animation.
-				if (pAttackTime < 0.7f && 0.7f <= num && CheckHits())
+				if (pAttackTime < 0.7f && 0.7f <= tPreviousAttackTime && CheckHits())
 				{
 					pAttackActionTimer = 0f;
 					Scripts.audioManager.PlaySFX("Character/Enemy/HitShield" + Random.Range(1, 4));
@@ -596,7 +594,7 @@ public class EnemyBaseScript : MonoBehaviour
 					pAnimChar.animation.CrossFade(pIdleAnim, 0.1f);
 					pAttackActionTimer = 0f;
 					pInAttackFailing = false;
-					pState = EnemyBaseScript.State.IDLE;
+					pState = State.IDLE;
 				}
 				else if (pAttackTime < 0.2f && pAttack)
 				{
@@ -617,7 +615,7 @@ public class EnemyBaseScript : MonoBehaviour
 				}
 			}
 			break;
-		case EnemyBaseScript.State.HIT:
+		case State.HIT:
 			if (pGotHit)
 			{
 				pGotHit = false;
@@ -628,12 +626,12 @@ public class EnemyBaseScript : MonoBehaviour
 					if (pDeathByRage)
 					{
 						BurnByFire();
-						pState = EnemyBaseScript.State.ONFIRE;
+						pState = State.ONFIRE;
 					}
 					else
 					{
 						Die();
-						pState = EnemyBaseScript.State.DEAD;
+						pState = State.DEAD;
 					}
 				}
 				else if (pModel != "Trex")
@@ -664,11 +662,11 @@ public class EnemyBaseScript : MonoBehaviour
 					// After the hit animation ends, the enemy waits in RECOVER for 3 s before it
 					// may act again.
 					pHitTime = 3f;
-					pState = EnemyBaseScript.State.RECOVER;
+					pState = State.RECOVER;
 				}
 			}
 			break;
-		case EnemyBaseScript.State.RECOVER:
+		case State.RECOVER:
 			if (pGotHit)
 			{
 				pGotHit = false;
@@ -678,12 +676,12 @@ public class EnemyBaseScript : MonoBehaviour
 					if (pDeathByRage)
 					{
 						BurnByFire();
-						pState = EnemyBaseScript.State.ONFIRE;
+						pState = State.ONFIRE;
 					}
 					else
 					{
 						Die();
-						pState = EnemyBaseScript.State.DEAD;
+						pState = State.DEAD;
 					}
 				}
 				else
@@ -697,7 +695,7 @@ public class EnemyBaseScript : MonoBehaviour
 					{
 						pAnimChar.animation.Play("HitBackwardsCombo1");
 					}
-					pState = EnemyBaseScript.State.HIT;
+					pState = State.HIT;
 				}
 			}
 			else
@@ -706,22 +704,22 @@ public class EnemyBaseScript : MonoBehaviour
 				if (pHitTime <= 0f)
 				{
 					pAnimChar.animation.CrossFade(pIdleAnim, 0.1f);
-					pState = EnemyBaseScript.State.IDLE;
+					pState = State.IDLE;
 				}
 			}
 			break;
-		case EnemyBaseScript.State.SPECIFIC:
+		case State.SPECIFIC:
 			break;
-		case EnemyBaseScript.State.ONFIRE:
+		case State.ONFIRE:
 			pOnFireTime -= Time.deltaTime;
 			if (pOnFireTime <= 0f)
 			{
 				pRageFireOnCharPS.GetComponent<ParticleSystem>().enableEmission = false;
 				Die();
-				pState = EnemyBaseScript.State.DEAD;
+				pState = State.DEAD;
 			}
 			break;
-		case EnemyBaseScript.State.DEAD:
+		case State.DEAD:
 			if (pDeadTimer > 0f)
 			{
 				pDeadTimer -= Time.deltaTime;
@@ -729,11 +727,11 @@ public class EnemyBaseScript : MonoBehaviour
 				// out of contact. Until then it is held at ground level.
 				if (pDeadTimer < 1f)
 				{
-					base.collider.enabled = false;
+					collider.enabled = false;
 				}
-				else if (base.transform.position.y < 0f)
+				else if (transform.position.y < 0f)
 				{
-					base.transform.position = new Vector3(base.transform.position.x, 0f, base.transform.position.z);
+					transform.position = new Vector3(transform.position.x, 0f, transform.position.z);
 				}
 			}
 			else
@@ -741,11 +739,11 @@ public class EnemyBaseScript : MonoBehaviour
 				// The enemy is removed from the shared list before being destroyed, so counts and
 				// iterations elsewhere never see a destroyed enemy.
 				GameData.enemyList.Remove(this);
-				Object.Destroy(base.gameObject);
-				Debug.Log(base.gameObject.name + " Destroyed. " + GameData.enemyList.Count + " Enemies left.");
+				Object.Destroy(gameObject);
+				Debug.Log(gameObject.name + " Destroyed. " + GameData.enemyList.Count + " Enemies left.");
 			}
 			break;
-		case EnemyBaseScript.State.FINISH:
+		case State.FINISH:
 			break;
 		}
 		UpdateSpecific();
@@ -767,23 +765,23 @@ public class EnemyBaseScript : MonoBehaviour
 
 	private void FixedUpdate()
 	{
-		if (pState == EnemyBaseScript.State.OVERRIDE)
+		if (pState == State.OVERRIDE)
 		{
 			return;
 		}
-		if (pState != EnemyBaseScript.State.DEAD && base.transform.position.y <= 0f)
+		if (pState != State.DEAD && transform.position.y <= 0f)
 		{
-			base.transform.position = new Vector3(base.transform.position.x, 0f, base.transform.position.z);
+			transform.position = new Vector3(transform.position.x, 0f, transform.position.z);
 		}
-		if (pState == EnemyBaseScript.State.DEAD)
+		if (pState == State.DEAD)
 		{
-			base.rigidbody.velocity = Vector3.Lerp(base.rigidbody.velocity, new Vector3(0f, 0f, 0f), 0.03f);
+			rigidbody.velocity = Vector3.Lerp(rigidbody.velocity, Vector3.zero, 0.03f);
 		}
-		if (pState == EnemyBaseScript.State.FINISH)
+		if (pState == State.FINISH)
 		{
 			return;
 		}
-		if (pState == EnemyBaseScript.State.DEAD || pState == EnemyBaseScript.State.HIT)
+		if (pState == State.DEAD || pState == State.HIT)
 		{
 			if (!pMoveHitBackwards)
 			{
@@ -797,7 +795,7 @@ public class EnemyBaseScript : MonoBehaviour
 				{
 					// In rage mode the push is away from the player. Otherwise a living enemy is
 					// pushed along the player's backward facing.
-					base.rigidbody.velocity = (base.transform.position - GameData.player.playerScript.transform.position).normalized * 2f;
+					rigidbody.velocity = (transform.position - GameData.player.playerScript.transform.position).normalized * 2f;
 					return;
 				}
 				if (health <= 0f)
@@ -808,36 +806,35 @@ public class EnemyBaseScript : MonoBehaviour
 				{
 					return;
 				}
-				base.rigidbody.velocity = GameData.player.playerScript.transform.TransformDirection(Vector3.forward) * -2f;
+				rigidbody.velocity = GameData.player.playerScript.transform.TransformDirection(Vector3.forward) * -2f;
 			}
 			else
 			{
-				base.rigidbody.constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
+				rigidbody.constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
 			}
 			return;
 		}
-		if (pState == EnemyBaseScript.State.ONFIRE)
+		if (pState == State.ONFIRE)
 		{
-			base.rigidbody.velocity = new Vector3(0f, 0f, 0f);
+			rigidbody.velocity = Vector3.zero;
 			return;
 		}
 		// Movement in these states belongs to the subclass. The base class only steers and damps
 		// in the remaining states.
-		if (pState == EnemyBaseScript.State.IDLE || pState == EnemyBaseScript.State.RUN || pState == EnemyBaseScript.State.SPECIFIC)
+		if (pState == State.IDLE || pState == State.RUN || pState == State.SPECIFIC)
 		{
 			FixedUpdateSpecific();
 			return;
 		}
-		if (pModel != "Trex" && pState != EnemyBaseScript.State.INTRO && pState != EnemyBaseScript.State.GREET)
+		if (pModel != "Trex" && pState != State.INTRO && pState != State.GREET)
 		{
-			Vector3 vector = moveToObject.transform.position - base.transform.position;
-			UnitFunctions.MatchRotationToVector(base.gameObject, -vector);
+			UnitFunctions.MatchRotationToVector(gameObject, transform.position - moveToObject.transform.position);
 		}
 		// Velocity is damped towards zero at 10% per fixed step while alive, so a dead body keeps
 		// its death launch.
 		if (health > 0f)
 		{
-			base.rigidbody.velocity = Vector3.Lerp(base.rigidbody.velocity, new Vector3(0f, 0f, 0f), 0.1f);
+			rigidbody.velocity = Vector3.Lerp(rigidbody.velocity, Vector3.zero, 0.1f);
 		}
 	}
 
@@ -845,42 +842,42 @@ public class EnemyBaseScript : MonoBehaviour
 	{
 		if (IntroSpecific())
 		{
-			pState = EnemyBaseScript.State.SPECIFIC;
+			pState = State.SPECIFIC;
 			return;
 		}
 		pAnimChar.animation.Play(pRunAnim);
-		pState = EnemyBaseScript.State.INTRO;
+		pState = State.INTRO;
 	}
 
 	public void ForceToIdleState()
 	{
-		pState = EnemyBaseScript.State.IDLE;
+		pState = State.IDLE;
 	}
 
 	public void ForceToWait()
 	{
 		// Ranged types, the Kamikaze and the Trex never hold back. Only melee enemies between 4
 		// and 8 units from the player pause, for their Wait value plus up to 1.5 s.
-		if (pState != EnemyBaseScript.State.DEAD && pState != EnemyBaseScript.State.ONFIRE && pType != "Archer" && pType != "Thrower" && pType != "Kamikaze" && pType != "Trex")
+		if (pState != State.DEAD && pState != State.ONFIRE && pType != "Archer" && pType != "Thrower" && pType != "Kamikaze" && pType != "Trex")
 		{
-			float num = Vector3.Distance(base.transform.position, Scripts.playerScript.transform.position);
-			if (num >= 4f && num <= 8f)
+			float tPlayerDistance = Vector3.Distance(transform.position, Scripts.playerScript.transform.position);
+			if (tPlayerDistance >= 4f && tPlayerDistance <= 8f)
 			{
 				pAnimChar.animation.CrossFade(pIdleAnim, 0.1f);
 				pHitTime = pWaitTime + Random.Range(0f, 1.5f);
-				pState = EnemyBaseScript.State.RECOVER;
+				pState = State.RECOVER;
 			}
 		}
 	}
 
 	public void OverrideState()
 	{
-		if (pState != EnemyBaseScript.State.DEAD && pState != EnemyBaseScript.State.ONFIRE)
+		if (pState != State.DEAD && pState != State.ONFIRE)
 		{
 			oldState = pState;
-			pState = EnemyBaseScript.State.OVERRIDE;
+			pState = State.OVERRIDE;
 			pAnimChar.animation.CrossFade(pIdleAnim, 0.2f);
-			base.rigidbody.constraints = RigidbodyConstraints.FreezeAll;
+			rigidbody.constraints = RigidbodyConstraints.FreezeAll;
 		}
 	}
 
@@ -890,11 +887,11 @@ public class EnemyBaseScript : MonoBehaviour
 	/// </summary>
 	public void ReturnToOldState()
 	{
-		if (pState != EnemyBaseScript.State.DEAD && pState != EnemyBaseScript.State.ONFIRE)
+		if (pState != State.DEAD && pState != State.ONFIRE)
 		{
-			base.rigidbody.constraints = RigidbodyConstraints.None;
-			base.rigidbody.constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotation;
-			pState = EnemyBaseScript.State.IDLE;
+			rigidbody.constraints = RigidbodyConstraints.None;
+			rigidbody.constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotation;
+			pState = State.IDLE;
 			ForceSpecificStateToNone();
 		}
 	}
@@ -912,17 +909,15 @@ public class EnemyBaseScript : MonoBehaviour
 		pShaderHitTime = 0.23f;
 		if (!aRageStrike)
 		{
-			bool? flag = GotHitSpecific();
 			// A block shows sparks on the left-hand equipment, so a blocking subclass must have a
 			// left-hand item.
-			if (flag.HasValue && flag.GetValueOrDefault() && !hitByShockwave)
+			if (GotHitSpecific() == true && !hitByShockwave)
 			{
-				GameObject gameObject = Loader.LoadGameObject("Shared", "Effects/SparksHit");
-				gameObject.transform.parent = pLeftHandEquip.transform;
-				gameObject.transform.localPosition = new Vector3(0f, 0f, 0.2f);
-				gameObject.transform.localRotation = Quaternion.identity;
-				float duration = gameObject.GetComponent<ParticleSystem>().duration;
-				Object.Destroy(gameObject, duration);
+				GameObject tSparks = Loader.LoadGameObject("Shared", "Effects/SparksHit");
+				tSparks.transform.parent = pLeftHandEquip.transform;
+				tSparks.transform.localPosition = new Vector3(0f, 0f, 0.2f);
+				tSparks.transform.localRotation = Quaternion.identity;
+				Object.Destroy(tSparks, tSparks.GetComponent<ParticleSystem>().duration);
 				Scripts.audioManager.PlaySFX("Character/HitMetal" + Random.Range(1, 4));
 				return true;
 			}
@@ -937,36 +932,36 @@ public class EnemyBaseScript : MonoBehaviour
 			// Launch strength doubles for shockwave kills. The direction depends on the combo
 			// index: 0 up and away, 1 and 2 to the player's right and left, 3 straight up, 4
 			// behind the player. Any other index leaves the body with zero velocity.
-			float num = 4f;
+			float tLaunchStrength = 4f;
 			if (hitByShockwave)
 			{
-				num = 8f;
+				tLaunchStrength = 8f;
 			}
 			// Unfreezing Y lets the corpse fly. Rotation stays locked.
-			base.transform.rigidbody.constraints = RigidbodyConstraints.None;
-			base.transform.rigidbody.constraints = RigidbodyConstraints.FreezeRotation;
-			Vector3 vector = base.transform.position - GameData.player.playerScript.transform.position;
-			Vector3 zero = Vector3.zero;
-			Transform transform = Scripts.playerScript.transform;
+			rigidbody.constraints = RigidbodyConstraints.None;
+			rigidbody.constraints = RigidbodyConstraints.FreezeRotation;
+			Vector3 tFromPlayer = transform.position - GameData.player.playerScript.transform.position;
+			Vector3 tLaunchVelocity = Vector3.zero;
+			Transform tPlayerTransform = Scripts.playerScript.transform;
 			switch (anAttackCombo)
 			{
 			case 0:
-				zero = (vector * 2f + Vector3.up * 1f) * num;
+				tLaunchVelocity = (tFromPlayer * 2f + Vector3.up * 1f) * tLaunchStrength;
 				break;
 			case 1:
-				zero = (vector * 3f + transform.right * 5f) * num;
+				tLaunchVelocity = (tFromPlayer * 3f + tPlayerTransform.right * 5f) * tLaunchStrength;
 				break;
 			case 2:
-				zero = (vector * 3f - transform.right * 5f) * num;
+				tLaunchVelocity = (tFromPlayer * 3f - tPlayerTransform.right * 5f) * tLaunchStrength;
 				break;
 			case 3:
-				zero = Vector3.up * 5f * num;
+				tLaunchVelocity = Vector3.up * 5f * tLaunchStrength;
 				break;
 			case 4:
-				zero = -transform.forward * 7f * num;
+				tLaunchVelocity = -tPlayerTransform.forward * 7f * tLaunchStrength;
 				break;
 			}
-			base.transform.rigidbody.velocity = zero;
+			rigidbody.velocity = tLaunchVelocity;
 		}
 		pGotHit = true;
 		if (health <= 0f && aRageStrike)
@@ -981,52 +976,48 @@ public class EnemyBaseScript : MonoBehaviour
 		{
 			// The subclass decides the hit result. "NoSpecific" or "Hit" means flesh; anything
 			// else means the strike met armour.
-			string text = AtemptHitSpecific();
-			if (text == "NoSpecific")
+			string tHitResult = AttemptHitSpecific();
+			if (tHitResult == "NoSpecific")
 			{
 				if (!Data.noGore)
 				{
-					GameObject gameObject2 = Loader.LoadGameObject("Shared", "Effects/BloodHit" + Random.Range(1, 5) + effectsLow);
-					gameObject2.transform.position = pAnimChar.transform.position;
-					gameObject2.transform.rotation = GameData.player.playerScript.transform.rotation * Quaternion.Euler(0f, 180f + Random.Range(-30f, 30f), 0f);
-					float duration2 = gameObject2.transform.GetChild(0).GetComponent<ParticleSystem>().duration;
-					Object.Destroy(gameObject2, duration2);
+					GameObject tBloodHit = Loader.LoadGameObject("Shared", "Effects/BloodHit" + Random.Range(1, 5) + effectsLow);
+					tBloodHit.transform.position = pAnimChar.transform.position;
+					tBloodHit.transform.rotation = GameData.player.playerScript.transform.rotation * Quaternion.Euler(0f, 180f + Random.Range(-30f, 30f), 0f);
+					Object.Destroy(tBloodHit, tBloodHit.transform.GetChild(0).GetComponent<ParticleSystem>().duration);
 				}
-				GameObject gameObject3 = new GameObject("tHACKAudio");
-				gameObject3.AddComponent<DelayBloodSoundScript>();
+				new GameObject("tHACKAudio").AddComponent<DelayBloodSoundScript>();
 			}
 			else
 			{
-				if (text == "Hit")
+				if (tHitResult == "Hit")
 				{
 					if (!Data.noGore)
 					{
-						GameObject gameObject4 = Loader.LoadGameObject("Shared", "Effects/BloodHit" + Random.Range(1, 5) + effectsLow);
-						gameObject4.transform.position = pAnimChar.transform.position;
-						gameObject4.transform.rotation = GameData.player.playerScript.transform.rotation * Quaternion.Euler(0f, 180f + Random.Range(-30f, 30f), 0f);
-						float duration3 = gameObject4.transform.GetChild(0).GetComponent<ParticleSystem>().duration;
-						Object.Destroy(gameObject4, duration3);
+						GameObject tBloodHit = Loader.LoadGameObject("Shared", "Effects/BloodHit" + Random.Range(1, 5) + effectsLow);
+						tBloodHit.transform.position = pAnimChar.transform.position;
+						tBloodHit.transform.rotation = GameData.player.playerScript.transform.rotation * Quaternion.Euler(0f, 180f + Random.Range(-30f, 30f), 0f);
+						Object.Destroy(tBloodHit, tBloodHit.transform.GetChild(0).GetComponent<ParticleSystem>().duration);
 					}
-					GameObject gameObject5 = new GameObject("tHACKAudio");
-					gameObject5.AddComponent<DelayBloodSoundScript>();
+					new GameObject("tHACKAudio").AddComponent<DelayBloodSoundScript>();
 					return false;
 				}
-				GameObject gameObject6 = Loader.LoadGameObject("Shared", "Effects/SparksHit");
-				gameObject6.transform.parent = pLeftHandEquip.transform;
-				gameObject6.transform.localPosition = new Vector3(0f, 0f, 0.2f);
-				gameObject6.transform.localRotation = Quaternion.identity;
-				float duration4 = gameObject6.GetComponent<ParticleSystem>().duration;
-				Object.Destroy(gameObject6, duration4);
+				GameObject tSparks = Loader.LoadGameObject("Shared", "Effects/SparksHit");
+				tSparks.transform.parent = pLeftHandEquip.transform;
+				tSparks.transform.localPosition = new Vector3(0f, 0f, 0.2f);
+				tSparks.transform.localRotation = Quaternion.identity;
+				Object.Destroy(tSparks, tSparks.GetComponent<ParticleSystem>().duration);
 				Scripts.audioManager.PlaySFX("Character/HitMetal" + Random.Range(1, 4));
 				return false;
 			}
 		}
 		else if (!Data.noGore && !hitByShockwave)
 		{
-			GameObject gameObject7 = Loader.LoadGameObject("Shared", "Effects/GutHit" + Random.Range(1, 5) + effectsLow);
-			gameObject7.transform.position = pAnimChar.transform.position;
-			gameObject7.transform.rotation = GameData.player.playerScript.transform.rotation * Quaternion.Euler(0f, 180f + Random.Range(-30f, 30f), 0f);
-			Object.Destroy(gameObject7, 4f);
+			GameObject tGutHit = Loader.LoadGameObject("Shared", "Effects/GutHit" + Random.Range(1, 5) + effectsLow);
+			tGutHit.transform.position = pAnimChar.transform.position;
+			tGutHit.transform.rotation = GameData.player.playerScript.transform.rotation * Quaternion.Euler(0f, 180f + Random.Range(-30f, 30f), 0f);
+			Object.Destroy(tGutHit, 4f);
+
 		}
 		Scripts.audioManager.PlaySFX("Character/HitFlesh" + Random.Range(1, 4));
 		Scripts.audioManager.PlaySFX("Character/" + pModel + "/" + pModel + "Hit" + Random.Range(1, 6));
@@ -1040,7 +1031,7 @@ public class EnemyBaseScript : MonoBehaviour
 			if (health <= 0f)
 			{
 				Die();
-				pState = EnemyBaseScript.State.DEAD;
+				pState = State.DEAD;
 			}
 		}
 		return false;
@@ -1051,12 +1042,12 @@ public class EnemyBaseScript : MonoBehaviour
 	/// </summary>
 	public void PlayerWasKilled()
 	{
-		if (pState != EnemyBaseScript.State.DEAD)
+		if (pState != State.DEAD)
 		{
 			pRunDustPS.emissionRate = 0f;
-			base.rigidbody.constraints = RigidbodyConstraints.FreezeAll;
+			rigidbody.constraints = RigidbodyConstraints.FreezeAll;
 			pAnimChar.animation.CrossFade("Idle1", 0.1f + Random.Range(0f, 0.5f));
-			pState = EnemyBaseScript.State.FINISH;
+			pState = State.FINISH;
 		}
 	}
 
@@ -1066,11 +1057,10 @@ public class EnemyBaseScript : MonoBehaviour
 	/// </summary>
 	protected bool CheckHits()
 	{
-		Vector3 vector = new Vector3(0f, 0f, -0.75f);
-		Vector3 vector2 = base.transform.TransformPoint(vector);
-		if ((vector2 - GameData.player.playerScript.transform.position).sqrMagnitude < 1f)
+		Vector3 tStrikePoint = transform.TransformPoint(new Vector3(0f, 0f, -0.75f));
+		if ((tStrikePoint - GameData.player.playerScript.transform.position).sqrMagnitude < 1f)
 		{
-			return GameData.player.playerScript.GotHit(vector2);
+			return GameData.player.playerScript.GotHit(tStrikePoint);
 		}
 		return false;
 	}
@@ -1081,7 +1071,7 @@ public class EnemyBaseScript : MonoBehaviour
 	protected void BurnByFire()
 	{
 		pRageFireOnCharPS = Loader.LoadGameObject("Shared", "Effects/CharacterOnFire");
-		pRageFireOnCharPS.transform.parent = base.transform;
+		pRageFireOnCharPS.transform.parent = transform;
 		pRageFireOnCharPS.transform.localPosition = new Vector3(0f, 0.3f, 0f);
 		pAnimChar.animation.CrossFade("Burning", 0.1f);
 	}
@@ -1097,28 +1087,28 @@ public class EnemyBaseScript : MonoBehaviour
 		{
 			Scripts.medalsManager.UpdateMedal(3, 1);
 		}
-		int num = 1;
+		int tDeathSounds = 1;
 		if (pModel == "Flavius")
 		{
-			num = 10;
+			tDeathSounds = 10;
 		}
 		if (pModel == "Brutus")
 		{
-			num = 3;
+			tDeathSounds = 3;
 		}
 		if (pModel == "Porcius")
 		{
-			num = 3;
+			tDeathSounds = 3;
 		}
 		if (pModel == "Trex")
 		{
-			num = 1;
+			tDeathSounds = 1;
 		}
 		if (!pDeathByRage)
 		{
-			// Unity's int Random.Range excludes the maximum, so with num 3 the death sounds chosen
-			// are 1 or 2.
-			Scripts.audioManager.PlaySFX("Character/" + pModel + "/" + pModel + "Death" + Random.Range(1, num));
+			// Unity's int Random.Range excludes the maximum, so with tDeathSounds 3 the death sounds
+			// chosen are 1 or 2.
+			Scripts.audioManager.PlaySFX("Character/" + pModel + "/" + pModel + "Death" + Random.Range(1, tDeathSounds));
 		}
 		GameData.player.score += score;
 		GameData.player.kills++;
@@ -1133,23 +1123,23 @@ public class EnemyBaseScript : MonoBehaviour
 			// class.
 			Time.timeScale = 0.3f;
 		}
-		Scripts.interfaceScript.AddScore(score, Scripts.cameraScript.camera.WorldToScreenPoint(base.transform.position));
-		int max = 1;
+		Scripts.interfaceScript.AddScore(score, Scripts.cameraScript.camera.WorldToScreenPoint(transform.position));
+		int tDieClips = 1;
 		if (pModel == "Flavius")
 		{
-			max = 5;
+			tDieClips = 5;
 		}
 		if (pModel == "Brutus")
 		{
-			max = 3;
+			tDieClips = 3;
 		}
 		if (pModel == "Porcius")
 		{
-			max = 2;
+			tDieClips = 2;
 		}
-		pAnimChar.animation.Play("Die" + Random.Range(1, max));
+		pAnimChar.animation.Play("Die" + Random.Range(1, tDieClips));
 		pAnimChar.animation.wrapMode = WrapMode.Once;
-		base.gameObject.SetLayerRecursively(GameData.enemyDeadLayer);
+		gameObject.SetLayerRecursively(GameData.enemyDeadLayer);
 		if (pModel == "Trex")
 		{
 			return;
@@ -1160,22 +1150,22 @@ public class EnemyBaseScript : MonoBehaviour
 			switch (Random.Range(0, 4))
 			{
 			case 0:
-				GibPart(base.transform.Find(pModel + "Root/" + pModel + "_BIP/" + pModel + "_BIP Pelvis/" + pModel + "_BIP Spine/" + pModel + "_BIP Spine1/" + pModel + "_BIP Neck/" + pModel + "_BIP L Clavicle/" + pModel + "_BIP L UpperArm/" + pModel + "_BIP L Forearm"));
+				GibPart(transform.Find(pModel + "Root/" + pModel + "_BIP/" + pModel + "_BIP Pelvis/" + pModel + "_BIP Spine/" + pModel + "_BIP Spine1/" + pModel + "_BIP Neck/" + pModel + "_BIP L Clavicle/" + pModel + "_BIP L UpperArm/" + pModel + "_BIP L Forearm"));
 				break;
 			case 1:
-				GibPart(base.transform.Find(pModel + "Root/" + pModel + "_BIP/" + pModel + "_BIP Pelvis/" + pModel + "_BIP Spine/" + pModel + "_BIP Spine1/" + pModel + "_BIP Neck/" + pModel + "_BIP R Clavicle/" + pModel + "_BIP R UpperArm"));
+				GibPart(transform.Find(pModel + "Root/" + pModel + "_BIP/" + pModel + "_BIP Pelvis/" + pModel + "_BIP Spine/" + pModel + "_BIP Spine1/" + pModel + "_BIP Neck/" + pModel + "_BIP R Clavicle/" + pModel + "_BIP R UpperArm"));
 				break;
 			case 2:
-				GibPart(base.transform.Find(pModel + "Root/" + pModel + "_BIP/" + pModel + "_BIP Pelvis/" + pModel + "_BIP Spine/" + pModel + "_BIP R Thigh"));
+				GibPart(transform.Find(pModel + "Root/" + pModel + "_BIP/" + pModel + "_BIP Pelvis/" + pModel + "_BIP Spine/" + pModel + "_BIP R Thigh"));
 				break;
 			case 3:
-				GibPart(base.transform.Find(pModel + "Root/" + pModel + "_BIP/" + pModel + "_BIP Pelvis/" + pModel + "_BIP Spine/" + pModel + "_BIP Spine1/" + pModel + "_BIP Neck/" + pModel + "_BIP Head"));
+				GibPart(transform.Find(pModel + "Root/" + pModel + "_BIP/" + pModel + "_BIP Pelvis/" + pModel + "_BIP Spine/" + pModel + "_BIP Spine1/" + pModel + "_BIP Neck/" + pModel + "_BIP Head"));
 				break;
 			case 4:
-				GibPart(base.transform.Find(pModel + "Root/" + pModel + "_BIP/" + pModel + "_BIP Pelvis/" + pModel + "_BIP Spine/" + pModel + "_BIP Spine1/" + pModel + "_BIP Neck/" + pModel + "_BIP L Clavicle/" + pModel + "_BIP L UpperArm/" + pModel + "_BIP L Forearm"));
-				GibPart(base.transform.Find(pModel + "Root/" + pModel + "_BIP/" + pModel + "_BIP Pelvis/" + pModel + "_BIP Spine/" + pModel + "_BIP Spine1/" + pModel + "_BIP Neck/" + pModel + "_BIP R Clavicle/" + pModel + "_BIP R UpperArm"));
-				GibPart(base.transform.Find(pModel + "Root/" + pModel + "_BIP/" + pModel + "_BIP Pelvis/" + pModel + "_BIP Spine/" + pModel + "_BIP R Thigh"));
-				GibPart(base.transform.Find(pModel + "Root/" + pModel + "_BIP/" + pModel + "_BIP Pelvis/" + pModel + "_BIP Spine/" + pModel + "_BIP Spine1/" + pModel + "_BIP Neck/" + pModel + "_BIP Head"));
+				GibPart(transform.Find(pModel + "Root/" + pModel + "_BIP/" + pModel + "_BIP Pelvis/" + pModel + "_BIP Spine/" + pModel + "_BIP Spine1/" + pModel + "_BIP Neck/" + pModel + "_BIP L Clavicle/" + pModel + "_BIP L UpperArm/" + pModel + "_BIP L Forearm"));
+				GibPart(transform.Find(pModel + "Root/" + pModel + "_BIP/" + pModel + "_BIP Pelvis/" + pModel + "_BIP Spine/" + pModel + "_BIP Spine1/" + pModel + "_BIP Neck/" + pModel + "_BIP R Clavicle/" + pModel + "_BIP R UpperArm"));
+				GibPart(transform.Find(pModel + "Root/" + pModel + "_BIP/" + pModel + "_BIP Pelvis/" + pModel + "_BIP Spine/" + pModel + "_BIP R Thigh"));
+				GibPart(transform.Find(pModel + "Root/" + pModel + "_BIP/" + pModel + "_BIP Pelvis/" + pModel + "_BIP Spine/" + pModel + "_BIP Spine1/" + pModel + "_BIP Neck/" + pModel + "_BIP Head"));
 				break;
 			}
 		}
@@ -1191,15 +1181,14 @@ public class EnemyBaseScript : MonoBehaviour
 	{
 		if (tEquipment != null)
 		{
-			Transform transform = tEquipment.transform;
-			transform.parent = null;
-			transform.gameObject.AddComponent<Rigidbody>();
-			Object.Destroy(transform.collider, 9f);
-			Rigidbody rigidbody = transform.rigidbody;
-			rigidbody.velocity = (base.transform.position - GameData.player.playerScript.transform.position) * 3f + Vector3.up * (float)(10 + Random.Range(1, 7));
-			rigidbody.angularVelocity = Random.onUnitSphere * Random.Range(1f, 2.5f);
+			tEquipment.transform.parent = null;
+			tEquipment.AddComponent<Rigidbody>();
+			Object.Destroy(tEquipment.collider, 9f);
+			Rigidbody tRigidbody = tEquipment.rigidbody;
+			tRigidbody.velocity = (transform.position - GameData.player.playerScript.transform.position) * 3f + Vector3.up * (10 + Random.Range(1, 7));
+			tRigidbody.angularVelocity = Random.onUnitSphere * Random.Range(1f, 2.5f);
 			tEquipment.SetLayerRecursively(GameData.gibLayer);
-			Object.Destroy(tEquipment, 10f);
+			Object.Destroy(tEquipment, LIMB_REMOVAL_TIME);
 		}
 	}
 
@@ -1214,43 +1203,44 @@ public class EnemyBaseScript : MonoBehaviour
 			pLimbScaleBones = new List<Transform>();
 		}
 		pLimbScaleBones.Add(aPart);
-		GameObject gameObject = Loader.LoadGameObject("Shared", "Effects/Gibs/" + aPart.name);
-		Transform transform = gameObject.transform;
-		gameObject.SetLayerRecursively(GameData.gibLayer);
+		GameObject tGib = Loader.LoadGameObject("Shared", "Effects/Gibs/" + aPart.name);
+		Transform tGibTransform = tGib.transform;
+		tGib.SetLayerRecursively(GameData.gibLayer);
 		// The gib is parented briefly to the bone to take its world pose, then released.
-		transform.parent = aPart;
-		transform.localPosition = Vector3.zero;
-		transform.localRotation = Quaternion.identity;
-		transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
-		transform.parent = null;
-		Transform transform2 = transform;
+		tGibTransform.parent = aPart;
+		tGibTransform.localPosition = Vector3.zero;
+		tGibTransform.localRotation = Quaternion.identity;
+		tGibTransform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
+		tGibTransform.parent = null;
+		Transform tChild = tGibTransform;
 		// Walks down the first-child chain so that each level uses the enemy's own material copy
 		// and gets a temporary collider.
-		while (transform2.childCount != 0)
+		while (tChild.childCount != 0)
 		{
-			transform2 = transform2.GetChild(0);
-			transform2.renderer.sharedMaterial = pCharMaterial;
-			transform2.gameObject.AddComponent<BoxCollider>();
-			transform2.localScale = new Vector3(1f, 1f, 1f);
-			Object.Destroy(transform2.collider, 9f);
+			tChild = tChild.GetChild(0);
+			tChild.renderer.sharedMaterial = pCharMaterial;
+			tChild.gameObject.AddComponent<BoxCollider>();
+			tChild.localScale = Vector3.one;
+			Object.Destroy(tChild.collider, 9f);
 		}
 		if (Data.platform == "PC")
 		{
-			GameObject gameObject2 = Loader.LoadGameObject("Shared", "Effects/GibTrail");
-			gameObject2.transform.parent = transform.GetChild(0);
-			gameObject2.transform.localPosition = Vector3.zero;
-			gameObject2.transform.localRotation = Quaternion.identity;
-			Object.Destroy(gameObject2, 2f);
+			GameObject tGibTrail = Loader.LoadGameObject("Shared", "Effects/GibTrail");
+			tGibTrail.transform.parent = tGibTransform.GetChild(0);
+			tGibTrail.transform.localPosition = Vector3.zero;
+			tGibTrail.transform.localRotation = Quaternion.identity;
+			Object.Destroy(tGibTrail, 2f);
 		}
-		Rigidbody rigidbody = gameObject.rigidbody;
+		Rigidbody tRigidbody = tGib.rigidbody;
 		// The rigidbody may sit on the root or on its first child, depending on the gib prefab.
-		if (rigidbody == null)
+		if (tRigidbody == null)
 		{
-			rigidbody = transform.GetChild(0).rigidbody;
+			tRigidbody = tGibTransform.GetChild(0).rigidbody;
 		}
-		rigidbody.velocity = (base.transform.position - GameData.player.playerScript.transform.position) * 3f + Vector3.up * (float)(10 + Random.Range(1, 7));
-		rigidbody.angularVelocity = Random.onUnitSphere * Random.Range(1f, 2.5f);
-		Object.Destroy(gameObject, 10f);
+		tRigidbody.velocity = (transform.position - GameData.player.playerScript.transform.position) * 3f + Vector3.up * (10 + Random.Range(1, 7));
+		tRigidbody.angularVelocity = Random.onUnitSphere * Random.Range(1f, 2.5f);
+		Object.Destroy(tGib, LIMB_REMOVAL_TIME);
+
 	}
 
 	public void GoreOff()

@@ -51,7 +51,7 @@ public class EnemyShieldScript : EnemyBaseScript
 		rigidbody.velocity = Vector3.Lerp(rigidbody.velocity, lPlayerUnitVector, 0.1f);
 	}
 
-	protected override string AtemptHitSpecific()
+	protected override string AttemptHitSpecific()
 	{
 		pConsecutiveHits ++;
 		// Attempts 1 and 2 return "NoHit" and attempt 3 returns "Hit", so the cycle is 2 blocks
