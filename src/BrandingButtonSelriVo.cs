@@ -22,7 +22,7 @@ public class BrandingButtonSelriVo : MonoBehaviour
 		}
 		
 		// As the old button contains key functionality, rather than rebuilding it manually, just hide the asset
-		GameObject oldButton = (GameObject)transform.Find( "BrandingButton" ).gameObject;
+		GameObject oldButton = transform.Find( "BrandingButton" ).gameObject;
 		
 		// Calculate the direction in which the button should go (depending on where it is placed)
 		int direction = -1;
@@ -32,7 +32,7 @@ public class BrandingButtonSelriVo : MonoBehaviour
 		}
 		
 		// Add the new branding
-		miniBranding = (GameObject)Loader.LoadGameObject( "Shared", "2D/BrandingSelriVo_Prefab" );
+		miniBranding = Loader.LoadGameObject( "Shared", "2D/BrandingSelriVo_Prefab" );
 		miniBranding.transform.parent = this.gameObject.transform;
 	
 		// Smaller buttons on Loading Screen

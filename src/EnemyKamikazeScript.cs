@@ -13,8 +13,8 @@ public class EnemyKamikazeScript : EnemyBaseScript
 	}
 
 	/// <summary>
-	/// pKamikazeState and pConstAttackDuration are set or declared here but no shown code reads
-	/// them.
+	/// pKamikazeState and pConstAttackDuration are set or declared here but nothing reads them.
+
 	/// </summary>
 	private KamikazeState pKamikazeState;
 	private float pConstAttackDuration;

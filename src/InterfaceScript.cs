@@ -786,8 +786,8 @@ public class InterfaceScript : MonoBehaviour {
 		// the clickLinks check, so it opens even when clickLinks is false.
 		if(url=="Branding2URL") {
 			if(Data.branding=="GamesBrigade" || Data.branding=="Xform") {
-				string weirderEval = "window.top.location.href = '"+myURL+"';";
-				Application.ExternalEval(weirderEval);
+				Application.ExternalEval("window.top.location.href = '"+myURL+"';");
+
 				return;
 			}
 		}

@@ -58,7 +58,7 @@ public class LevelScript : MonoBehaviour
         Options.SetVisuals();
 
         //Load Track
-        GameObject arenaGO = (GameObject)Loader.LoadGameObject("Level1", "Arena_Prefab");
+        GameObject arenaGO = Loader.LoadGameObject("Level1", "Arena_Prefab");
         arenaGO.transform.position = Vector3.zero;
 
         //Remove Shadows on platforms other than PC
@@ -66,27 +66,27 @@ public class LevelScript : MonoBehaviour
             GameObject.Find("Directional light").GetComponent<Light>().shadows = LightShadows.None;
 
         //Load Menu Intro
-        menuIntro = (GameObject) Loader.LoadGameObject("Shared", "Intro/MenuIntro");
+        menuIntro = Loader.LoadGameObject("Shared", "Intro/MenuIntro");
         // A negative speed plays the clip in reverse, at a fifth of normal rate.
         menuIntro.animation["MockupMainMenu"].speed = -0.2f;
         menuIntro.animation["MockupMainMenu"].time = 0;
         menuIntro.animation.Play("MockupMainMenu");
         
-        startGameIntro = (GameObject) Loader.LoadGameObject("Shared", "Intro/StartGameCamAnimation");
+        startGameIntro = Loader.LoadGameObject("Shared", "Intro/StartGameCamAnimation");
         // Held still here; the intro camera animation should not play while the menu is up.
         startGameIntro.animation.Stop();
         
         //Load Game Over Level Parts
-        gameOverEnvironment = (GameObject) Loader.LoadGameObject("Shared", "GameOver/GameOverEnvironment");
+        gameOverEnvironment = Loader.LoadGameObject("Shared", "GameOver/GameOverEnvironment");
         // Placed 100 units along -x, away from the arena at the origin, and kept inactive until
         // the results screen.
         gameOverEnvironment.transform.position = new Vector3(-100, 0, 0);
         
-        gameOverSkullTower = (GameObject) Loader.LoadGameObject("Shared", "GameOver/SkullTowerBig");
+        gameOverSkullTower = Loader.LoadGameObject("Shared", "GameOver/SkullTowerBig");
         gameOverSkullTower.transform.parent = gameOverEnvironment.transform;
         gameOverSkullTower.transform.localPosition = Vector3.zero;
 
-        gameOverSkullTowerTop = (GameObject) Loader.LoadGameObject("Shared", "Effects/GameOver/SkullTowerTop");
+        gameOverSkullTowerTop = Loader.LoadGameObject("Shared", "Effects/GameOver/SkullTowerTop");
         gameOverSkullTowerTop.transform.parent = gameOverSkullTower.transform;
         gameOverSkullTowerTop.transform.localPosition = new Vector3(0, 0.05f, 0);
 
@@ -119,11 +119,11 @@ public class LevelScript : MonoBehaviour
         //Load Ambient Effects
         if (Data.platform == "PC")
         {
-            GameObject ambientConfetti = (GameObject)Loader.LoadGameObject("Shared", "Effects/AmbientConfetti");
+            GameObject ambientConfetti = Loader.LoadGameObject("Shared", "Effects/AmbientConfetti");
         }
 
         //Load and Init Effects
-        GameObject arenaBoodStreamsFxGO = (GameObject)Loader.LoadGameObject("Shared", "Effects/Arena/ArenaBloodStreamsFX");
+        GameObject arenaBloodStreamsFxGO = Loader.LoadGameObject("Shared", "Effects/Arena/ArenaBloodStreamsFX");
 
         //Create Managers
         GameObject managers = new GameObject("Managers");

@@ -206,8 +206,8 @@ public class PickUpManager : MonoBehaviour
     /// </summary>
     private void PickUpScore(string aPickUp, Vector3 aPosition) 
     {
-        int temp = Data.Shared["Misc"].d[aPickUp + "Score"].i;
-        GameData.player.score += temp; 
-        Scripts.interfaceScript.AddScore(temp, Scripts.cameraScript.camera.WorldToScreenPoint(aPosition));
+        int tScore = Data.Shared["Misc"].d[aPickUp + "Score"].i;
+        GameData.player.score += tScore; 
+        Scripts.interfaceScript.AddScore(tScore, Scripts.cameraScript.camera.WorldToScreenPoint(aPosition));
     }
 }

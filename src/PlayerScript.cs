@@ -313,10 +313,10 @@ public class PlayerScript : MonoBehaviour
 		pRageAttackLocs.Add(new Vector3(-0.8f,0, 0.0f));
 		pRageAttackLocs.Add(new Vector3(-0.3f,0, 0.5f));
 		
-		GameObject tRageFireOnCharPS = Loader.LoadGameObject("Shared", "Effects/WalkDustSmall");
-		tRageFireOnCharPS.transform.parent = pAnimChar.transform;
-		tRageFireOnCharPS.transform.localPosition = new Vector3(0.0f, 0.2f, 0.0f);
-		tRageFireOnCharPS.transform.localRotation = Quaternion.identity;
+		GameObject tWalkDustPS = Loader.LoadGameObject("Shared", "Effects/WalkDustSmall");
+		tWalkDustPS.transform.parent = pAnimChar.transform;
+		tWalkDustPS.transform.localPosition = new Vector3(0.0f, 0.2f, 0.0f);
+		tWalkDustPS.transform.localRotation = Quaternion.identity;
 		
 		pRageFireOnCharPS = Loader.LoadGameObject("Shared", "Effects/CharacterOnFire");
 		pRageFireOnCharPS.particleSystem.enableEmission = false;
@@ -713,7 +713,7 @@ public class PlayerScript : MonoBehaviour
 					if (pSwordChargePS == null) {
 						Scripts.audioManager.PlaySFX("PowerUps/PowerUpFury");
 						pSwordChargePS = Loader.LoadGameObject("Shared", "Effects/SwordCharge");
-						pSwordChargePS.transform.parent = (pRightHandEquip.transform.FindChild("TrailOuter")).transform;
+						pSwordChargePS.transform.parent = pRightHandEquip.transform.FindChild("TrailOuter");
 						pSwordChargePS.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
 						pSwordChargePS.transform.localRotation = Quaternion.identity;
 					}
@@ -726,7 +726,7 @@ public class PlayerScript : MonoBehaviour
 						Destroy(pSwordChargePS, 0.5f);
 						pSwordChargeStrikePS = Loader.LoadGameObject("Shared", "Effects/SwordChargeStrike");
 						pSwordChargeStrikePS.transform.position = new Vector3(transform.position.x,transform.position.y, transform.position.z);
-						pSwordChargeStrikePS.transform.parent = ((Transform) pRightHandEquip.transform.FindChild("TrailOuter")).transform;
+						pSwordChargeStrikePS.transform.parent = pRightHandEquip.transform.FindChild("TrailOuter");
 						pSwordChargeStrikePS.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
 						pSwordChargeStrikePS.transform.localRotation = Quaternion.identity;
 						state = State.ATTACKRELEASE;
@@ -865,17 +865,17 @@ public class PlayerScript : MonoBehaviour
 					}
 				} else {
 					if (pShieldTime >= pShieldChargeDuration) {
-						float tTempChangeable = Data.Shared["PlayerWeapon"].d[GameData.leftHandEquip].d["Damage"].f * Mathf.Clamp(pShieldTime, 1.0f, 1.3f);
+						float tDamage = Data.Shared["PlayerWeapon"].d[GameData.leftHandEquip].d["Damage"].f * Mathf.Clamp(pShieldTime, 1.0f, 1.3f);
 						float tHitRadius = Data.Shared["PlayerWeapon"].d[GameData.leftHandEquip].d["HitRadius"].f * Mathf.Clamp(pShieldTime, 1.0f, 1.3f);
 						float tShockwaveSpeed = Data.Shared["PlayerWeapon"].d[GameData.leftHandEquip].d["Speed"].f * Mathf.Clamp(pShieldTime, 1.0f, 1.3f);
 						float tJumpVelocity = Data.Shared["PlayerWeapon"].d[GameData.leftHandEquip].d["JumpVelocity"].f * Mathf.Clamp(pShieldTime, 1.0f, 1.3f);
 						pAnimChar.animation.CrossFade("ShieldBurst", 0.1f);
 						Scripts.audioManager.PlaySFX("Character/" + pModel + "/" + pModel + "Attack" + Random.Range(1, 5));
 						
-						GameObject tShockway = Loader.LoadGameObject("Shared", "Effects/ShockwaveEdge");
-						tShockway.transform.position = transform.position + new Vector3(0.0f, 0.3f, 0.0f);
+						GameObject tShockwave = Loader.LoadGameObject("Shared", "Effects/ShockwaveEdge");
+						tShockwave.transform.position = transform.position + new Vector3(0.0f, 0.3f, 0.0f);
 						
-						tShockway.AddComponent<ShockwaveScript>().Init(tHitRadius, tShockwaveSpeed, tTempChangeable);
+						tShockwave.AddComponent<ShockwaveScript>().Init(tHitRadius, tShockwaveSpeed, tDamage);
 						Time.timeScale = 2.0f - Mathf.Clamp(pShieldTime, 1.0f, 1.5f);
 						Scripts.cameraScript.ShakeCamera(0.25f * Mathf.Clamp(pShieldTime, 1.0f, 2.0f),true);
 						state = State.SHIELDRELEASE;
@@ -1258,8 +1258,8 @@ public class PlayerScript : MonoBehaviour
 
 		/** Add helmet if it is there. A helmet prefab needs to have the right rotation and coordinates */
 		if (tHelmet != "None") {
-			GameObject tGO = null;
-			tGO = (GameObject) Loader.LoadGameObject("Shared", "Helmets/" + tHelmet);
+			GameObject tGO = Loader.LoadGameObject("Shared", "Helmets/" + tHelmet);
+
 			tGO.name = "Helm";
 			tGO.transform.parent = tPlayerHead.transform;
 			tGO.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
@@ -1422,7 +1422,7 @@ public class PlayerScript : MonoBehaviour
 		Scripts.audioManager.PlaySFX("PickUps/PickUpRage");
 
 		pRageFireOnWeaponPS = Loader.LoadGameObject("Shared", "Effects/WeaponOnFire");
-		pRageFireOnWeaponPS.transform.parent = ((Transform) pRightHandEquip.transform.FindChild("TrailOuter")).transform;
+		pRageFireOnWeaponPS.transform.parent = pRightHandEquip.transform.FindChild("TrailOuter");
 		pRageFireOnWeaponPS.transform.localPosition = new Vector3(0, 0, 0);
 		pRageFireOnWeaponPS.transform.localRotation = Quaternion.identity;
 
@@ -1446,16 +1446,16 @@ public class PlayerScript : MonoBehaviour
 		pFuryChargeTime = pConstFuryChargeDuration;
 		pAnimChar.animation.CrossFade("PowerUpFury", 0.1f);
 		Scripts.audioManager.PlaySFX("PowerUps/PowerUpFury");
-		GameObject tRagePS = Loader.LoadGameObject("Shared", "Effects/FuryPickup");
-		tRagePS.transform.parent = pAnimChar.transform;
+		GameObject tFuryPS = Loader.LoadGameObject("Shared", "Effects/FuryPickup");
+		tFuryPS.transform.parent = pAnimChar.transform;
 		Vector3 tTempPos = pAnimChar.transform.position;
 		if (Scripts.arenaBloodManager.pBloodLevel > 1.0f) {
 			tTempPos = new Vector3(tTempPos.x, tTempPos.y + Scripts.arenaBloodManager.pBloodLevel - 1.0f, tTempPos.z);
 		}
 		tTempPos.y += 0.1f;
-		tRagePS.transform.position = tTempPos;
-		tRagePS.transform.localRotation = Quaternion.identity;
-		Destroy (tRagePS, tRagePS.particleSystem.duration);
+		tFuryPS.transform.position = tTempPos;
+		tFuryPS.transform.localRotation = Quaternion.identity;
+		Destroy (tFuryPS, tFuryPS.particleSystem.duration);
 		pWeaponTrail.generatingTrail = true;
 		pFuryCurrentSpeed = pFurySpeed;
 		PauseAllSpawners();
@@ -1525,7 +1525,7 @@ public class PlayerScript : MonoBehaviour
 			Destroy(pSwordIntroPS, 2.0f);
 			
 			pSwordConstPS = Loader.LoadGameObject("Shared", "Effects/Weapons/" + Data.Shared["PlayerWeapon"].d[GameData.rightHandEquip].d["Effect"].s);
-			pSwordConstPS.transform.parent = ((Transform) pRightHandEquip.transform.FindChild("TrailOuter")).transform;
+			pSwordConstPS.transform.parent = pRightHandEquip.transform.FindChild("TrailOuter");
 			pSwordConstPS.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
 			pSwordConstPS.transform.localRotation = Quaternion.identity;
 			
@@ -1597,11 +1597,11 @@ public class PlayerScript : MonoBehaviour
 		pRightHandEquip.transform.localRotation = tPivot;
 		
 		// Set weapon trail objects
-		pWeaponTrail.leftPos = ((Transform) pRightHandEquip.transform.FindChild("TrailInner")).gameObject;
-		pWeaponTrail.rightPos = ((Transform) pRightHandEquip.transform.FindChild("TrailOuter")).gameObject;
+		pWeaponTrail.leftPos = pRightHandEquip.transform.FindChild("TrailInner").gameObject;
+		pWeaponTrail.rightPos = pRightHandEquip.transform.FindChild("TrailOuter").gameObject;
 		pWeaponTrail.material.SetColor("_TintColor", GenericFunctionsScript.ColorFromList(Data.Shared["PlayerWeapon"].d[anEquip].d["TrailColor"].l) );
 		if (pRageFireOnWeaponPS != null) {
-			pRageFireOnWeaponPS.transform.parent = ((Transform) pRightHandEquip.transform.FindChild("TrailOuter")).transform;
+			pRageFireOnWeaponPS.transform.parent = pRightHandEquip.transform.FindChild("TrailOuter");
 		}
 	}
 	
