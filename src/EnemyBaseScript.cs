@@ -1017,7 +1017,6 @@ public class EnemyBaseScript : MonoBehaviour
 			tGutHit.transform.position = pAnimChar.transform.position;
 			tGutHit.transform.rotation = GameData.player.playerScript.transform.rotation * Quaternion.Euler(0f, 180f + Random.Range(-30f, 30f), 0f);
 			Object.Destroy(tGutHit, 4f);
-
 		}
 		Scripts.audioManager.PlaySFX("Character/HitFlesh" + Random.Range(1, 4));
 		Scripts.audioManager.PlaySFX("Character/" + pModel + "/" + pModel + "Hit" + Random.Range(1, 6));
@@ -1240,7 +1239,6 @@ public class EnemyBaseScript : MonoBehaviour
 		tRigidbody.velocity = (transform.position - GameData.player.playerScript.transform.position) * 3f + Vector3.up * (10 + Random.Range(1, 7));
 		tRigidbody.angularVelocity = Random.onUnitSphere * Random.Range(1f, 2.5f);
 		Object.Destroy(tGib, LIMB_REMOVAL_TIME);
-
 	}
 
 	public void GoreOff()

@@ -14,7 +14,6 @@ public class EnemyKamikazeScript : EnemyBaseScript
 
 	/// <summary>
 	/// pKamikazeState and pConstAttackDuration are set or declared here but nothing reads them.
-
 	/// </summary>
 	private KamikazeState pKamikazeState;
 	private float pConstAttackDuration;

@@ -787,7 +787,6 @@ public class InterfaceScript : MonoBehaviour {
 		if(url=="Branding2URL") {
 			if(Data.branding=="GamesBrigade" || Data.branding=="Xform") {
 				Application.ExternalEval("window.top.location.href = '"+myURL+"';");
-
 				return;
 			}
 		}

@@ -1259,7 +1259,6 @@ public class PlayerScript : MonoBehaviour
 		/** Add helmet if it is there. A helmet prefab needs to have the right rotation and coordinates */
 		if (tHelmet != "None") {
 			GameObject tGO = Loader.LoadGameObject("Shared", "Helmets/" + tHelmet);
-
 			tGO.name = "Helm";
 			tGO.transform.parent = tPlayerHead.transform;
 			tGO.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
