@@ -9,7 +9,7 @@ public class SpawnerScript : MonoBehaviour {
 	/// -9999 means no wait is loaded. A wait entry loads its milliseconds on one frame and counts
 	/// down from the next.
 	/// </summary>
-	private int tTimer = -9999;
+	private int pTimer = -9999;
 	
 	public enum State { PAUSED, ACTIVE }
 	
@@ -44,17 +44,17 @@ public class SpawnerScript : MonoBehaviour {
 				switch(theEntry.type)
 				{
 				case DicEntry.EntryType.INT:
-					if(tTimer == -9999)
+					if(pTimer == -9999)
 					{
-						tTimer = theEntry.i;
+						pTimer = theEntry.i;
 					}
 					else{
 						// Seconds are converted to whole milliseconds, e.g. 0.016 s subtracts 16.
-						tTimer -= (int)(Time.deltaTime * 1000);
-						if(tTimer <= 0)
+						pTimer -= (int)(Time.deltaTime * 1000);
+						if(pTimer <= 0)
 						{
 							pSpawnQueue.RemoveAt(0);
-							tTimer = -9999;
+							pTimer = -9999;
 							
 						}
 					}

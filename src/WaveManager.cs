@@ -15,7 +15,7 @@ public class WaveManager : MonoBehaviour {
 	
 	public State state = State.MENU;
 	
-	private int tTimer = -9999;
+	private int pTimer = -9999;
 	
 	void Awake () {
 		Scripts.waveManager = this;
@@ -75,16 +75,16 @@ public class WaveManager : MonoBehaviour {
 				case DicEntry.EntryType.INT:
 						
 						// This uses the same -9999 no-wait-loaded convention as SpawnerScript.
-						if(tTimer == -9999)
+						if(pTimer == -9999)
 						{
-							tTimer = theEntry.i;
+							pTimer = theEntry.i;
 						}
 						else{
-						tTimer -= (int)(Time.deltaTime * 1000);
-						if(tTimer <= 0)
+						pTimer -= (int)(Time.deltaTime * 1000);
+						if(pTimer <= 0)
 						{
 							waveInfo.RemoveAt(0);
-							tTimer = -9999;
+							pTimer = -9999;
 						}
 					}
 					break;
