@@ -119,11 +119,11 @@ public class LevelScript : MonoBehaviour
         //Load Ambient Effects
         if (Data.platform == "PC")
         {
-            GameObject ambientConfetti = Loader.LoadGameObject("Shared", "Effects/AmbientConfetti");
+            Loader.LoadGameObject("Shared", "Effects/AmbientConfetti");
         }
 
         //Load and Init Effects
-        GameObject arenaBloodStreamsFxGO = Loader.LoadGameObject("Shared", "Effects/Arena/ArenaBloodStreamsFX");
+        Loader.LoadGameObject("Shared", "Effects/Arena/ArenaBloodStreamsFX");
 
         //Create Managers
         GameObject managers = new GameObject("Managers");
@@ -144,7 +144,7 @@ public class LevelScript : MonoBehaviour
         arenaGateManager.AddComponent<ArenaGateManager>();
 
         //Load Skybox
-        GameObject skyboxGO = Loader.LoadGameObject("Level1", "Skybox_Prefab");
+        Loader.LoadGameObject("Level1", "Skybox_Prefab");
 
         Scripts.audioManager.PlaySFX("Effects/AudienceCheer");
     }

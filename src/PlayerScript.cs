@@ -756,7 +756,6 @@ public class PlayerScript : MonoBehaviour
 					pAttackDamageMultiplier = 1;
 				}
 			} else {
-				float tPreviousTime = pAttackTime;
 				if (pInAttackFailing) {
 					pAttackTime -= Time.deltaTime * 0.60f * ATTACKSPEEDMULTIPLIER;
 				} else {
